@@ -1,13 +1,13 @@
 using System;
 using System.IO;
 using System.Reflection;
+using Assembly = System.Reflection.Assembly;
 using System.Windows.Forms;
 using System.Security;
 using System.Data;
 using System.Data.SqlClient;
 
 using GarteTo.DataModel.MsSql;
-using GarteTo.DataModel.UI.Windows.Forms.WizardControl;
 using GarteTo.DataModel.Serialization;
 using GarteTo.DataModel.Localization;
 
@@ -212,11 +212,11 @@ namespace GarteTo.DataModel.UI.Windows.Forms
                 // the default mode.
                 if (fileInfo.Extension == "." + SerializationInfo.CompressedFileExtension)
                 {
-                    WizardContext.SourceDatabase.Write(pathString, SerializationMode.Binary);
+                    WizardControl.WizardContext.SourceDatabase.Write(pathString, SerializationMode.Binary);
                 }
                 else
                 {
-                    WizardContext.SourceDatabase.Write(pathString);
+                    WizardControl.WizardContext.SourceDatabase.Write(pathString);
                 }
             }
             catch (ArgumentNullException)

@@ -1,3 +1,5 @@
+using GarteTo.DataModel.MsSql;
+
 namespace GarteTo.DataModel.UI.Windows.Forms
 {
     public static class DatabaseSyncFactory

@@ -1,4 +1,5 @@
 using System;
+using GarteTo.DataModel.MsSql;
 
 namespace GarteTo.DataModel.UI.Windows.Forms
 {

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Runtime.Serialization.Formatters.Binary;
 using GarteTo.DataModel.MsSql;
 using System.Resources;
-using GarteTo.DataModel.DatabaseLoading;
 
 namespace GarteTo.DataModel.UI.Windows.Forms
 {

@@ -8,6 +8,7 @@ using GarteTo.DataModel.Localization;
 using GarteTo.DataModel.MsSql;
 using GarteTo.DataModel.Serialization;
 using Activator=System.Activator;
+using Assembly = System.Reflection.Assembly;
 using Control = System.Windows.Forms.Control;
 using Type = System.Type;
 

@@ -62,7 +62,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 		{
 			get
 			{
-				return this.WizardControl.WizardContext.GetOperationDescription(true, true);
+				return WizardControl.WizardContext.GetOperationDescription(true, true);
 			}
 		}
 
@@ -132,12 +132,12 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 			// current options and the current selection of objects.
 			DatabaseSync dbSync = DatabaseSyncFactory.NewDatabaseSync();
 
-			dbSync.Options = this.WizardControl.WizardContext.SyncOptions;
+			dbSync.Options = WizardControl.WizardContext.SyncOptions;
 			dbSync.SkipSynchronizing += new EventHandler<SkipSynchronizingEventArgs>(this.dbSync_SkipSynchronizing);
 
 			GarteTo.DataModel.MsSql.Synchronizers.DatabaseSynchronizer dbSync2 = dbSync.Compare(
-				this.WizardControl.WizardContext.SourceDatabase,
-				this.WizardControl.WizardContext.TargetDatabase);
+				WizardControl.WizardContext.SourceDatabase,
+				WizardControl.WizardContext.TargetDatabase);
 
 			StringBuilder sb = new StringBuilder();
 
@@ -172,7 +172,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 			this.log = new StringBuilder();
 			DatabaseSync dbSync = DatabaseSyncFactory.NewDatabaseSync();
 
-			dbSync.Options = this.WizardControl.WizardContext.SyncOptions;
+			dbSync.Options = WizardControl.WizardContext.SyncOptions;
 			dbSync.SkipSynchronizing += new EventHandler<SkipSynchronizingEventArgs>(this.dbSync_SkipSynchronizing);
 			dbSync.Progress += delegate(object sender, ProgressEventArgs e)
 			{
@@ -198,8 +198,8 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 			try
 			{
 				dbSync.UpdateDatabase(
-					this.WizardControl.WizardContext.SourceDatabase,
-					this.WizardControl.WizardContext.TargetConnectionString.FullConnectionString);
+					WizardControl.WizardContext.SourceDatabase,
+					WizardControl.WizardContext.TargetConnectionString.FullConnectionString);
 
 				WizardControl.WizardContext.WizardStepCollection[WizardControl.WizardContext.CurrentStep].Status = StepStatus.Successful;
 			}

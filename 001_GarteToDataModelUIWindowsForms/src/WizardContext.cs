@@ -6,7 +6,6 @@ using System.Text;
 using Microsoft.Win32;
 using GarteTo.DataModel.Localization;
 using GarteTo.DataModel.MsSql;
-using GarteTo.DataModel.UI.Windows.Forms.DotNetVersionChecker.Environment;
 using GarteTo.DotNetVersionChecker.Environment;
 
 namespace GarteTo.DataModel.UI.Windows.Forms

@@ -59,8 +59,8 @@ namespace GarteTo.DataModel.MsSql.Synchronizers
             }
         }
 
-        public object NewObject { get; private set; }
-        public object OldObject { get; private set; }
+        public DatabaseObject NewObject { get; private set; }
+        public DatabaseObject OldObject { get; private set; }
         public SynchronizerState State { get; private set; }
         public SynchronizerAction Action { get; private set; }
         internal List<Script> Scripts { get; private set; }

@@ -54,6 +54,12 @@ namespace GarteTo.DataModel.Localization
                     return text;
             return defaultText;
         }
+
+        /// <summary>The text with the arguments put in its {0}, {1} places.</summary>
+        public string GetString(string section, string key, string defaultText, params object[] args)
+        {
+            return string.Format(this.GetString(section, key, defaultText), args);
+        }
     }
 
     public class LocalizationBind
