@@ -54,12 +54,16 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 			this.Controls.Add(buttons);
 			this.Size = new Size(800, 600);
 
-			// The context is made once, so a second wizard takes over the steps of the first.
-			if (WizardControl.WizardContext.StepCount == 0)
+			// The context is made once: a wizard made again gets new first and last steps.
+			WizardStepCollection steps = WizardControl.WizardContext.WizardStepCollection;
+			steps.PrepareForNewWork(false);
+			if (steps.Count == 0)
 			{
-				WizardControl.WizardContext.WizardStepCollection.Add(new WizardStep(new SelectActionStepControl()));
-				WizardControl.WizardContext.WizardStepCollection.Add(new WizardStep(new FinishStepControl()));
+				steps.Add(new WizardStep(null));
+				steps.Add(new WizardStep(null));
 			}
+			steps[0].StepControl = new SelectActionStepControl();
+			steps[1].StepControl = new FinishStepControl();
 			this.ShowStep(WizardControl.WizardContext.Restart());
 		}
 

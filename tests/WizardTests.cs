@@ -1,0 +1,172 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using GarteTo.DataModel.MsSql;
+using GarteTo.DataModel.UI.Windows.Forms;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("server")]
+    public class WizardTests
+    {
+        private const string SnapshotChoice = "Upload database snapshot from file";
+        private readonly SqlServerFixture server;
+
+        public WizardTests(SqlServerFixture server)
+        {
+            this.server = server;
+        }
+
+        internal static string WriteSnapshot(Database db, string extension)
+        {
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + extension);
+            db.Write(path);
+            WizardControl.WizardContext.LastSnapshots.Add(new AddressPath(path, true));
+            return path;
+        }
+
+        [Fact]
+        public void CompareTwoSnapshots()
+        {
+            Database target = EngineTests.Sample();
+            target.Objects.RemoveAt(0);
+            target.Objects.Add(EngineTests.NewTable("Gone", "Id"));
+            string source = Path.GetFileName(WriteSnapshot(EngineTests.Sample(), ".xml"));
+            string targetFile = Path.GetFileName(WriteSnapshot(target, ".xml"));
+
+            WizardDriver.Run(w =>
+            {
+                w.Click("Next >");
+                w.WaitFor("Selecting source database");
+                w.Check(SnapshotChoice);
+                w.Choose(source);
+                w.Click("Next >");
+                w.WaitFor("Selecting target database");
+                w.Check(SnapshotChoice);
+                w.Choose(targetFile);
+                w.Click("Next >");
+                w.WaitFor("Databases comparison");
+                w.Pump(300);
+                Assert.Empty(w.Messages);
+
+                DataGridView grid = WizardDriver.All<DataGridView>(w.Step).Single();
+                string[] rows = grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["ObjectName"].Value + "|" + r.Cells["StatusText"].Value).ToArray();
+                Assert.Equal(new[] { "Database|Different", "Tables (3 objects)|Different", "Orders|New", "Customers|Identical", "Gone|Delettee",
+                    "Constraints (1 objects)|Identical", "PK_Orders|Identical", "Views (1 objects)|Identical", "V|Identical" }, rows);
+                Assert.Contains("New objects: 1.", WizardDriver.All<StatusStrip>(w.Step).Single().Items.Cast<ToolStripItem>().Select(i => i.Text));
+
+                grid.CurrentCell = grid.Rows[2].Cells["ObjectName"];
+                Assert.StartsWith("CREATE TABLE [dbo].[Orders]", WizardDriver.All<QWhale.Editor.SyntaxEdit>(w.Step).Single().Text);
+
+                w.Click("Next >");
+                w.WaitFor("Synchronization scripts");
+                string script = WizardDriver.All<QWhale.Editor.SyntaxEdit>(w.Step).Single().Text;
+                Assert.Contains("DROP TABLE [dbo].[Gone]", script);
+                Assert.Contains("CREATE TABLE [dbo].[Orders]", script);
+                w.Click("Next >");
+                w.WaitFor("Finish");
+                Assert.StartsWith("Comparing two databases.", WizardDriver.All<Label>(w.Step).Single().Text);
+            });
+        }
+
+        [Fact]
+        public void SaveSnapshotsInBothFormatsAndRestart()
+        {
+            string source = Path.GetFileName(WriteSnapshot(EngineTests.Sample(), ".xml"));
+            string folder = Path.GetDirectoryName(Path.GetTempFileName());
+            string[] saved = { Path.Combine(folder, Path.GetRandomFileName() + ".dbsnap"), Path.Combine(folder, Path.GetRandomFileName() + ".xml") };
+
+            WizardDriver.Run(w =>
+            {
+                foreach (string path in saved)
+                {
+                    w.Check("Save a database snapshot to a file");
+                    w.Click("Next >");
+                    w.WaitFor("Selecting source database");
+                    w.Check(SnapshotChoice);
+                    w.Choose(source);
+                    w.Click("Next >");
+                    w.WaitFor("Saving database snapshot to a file");
+                    WizardDriver.All<TextBox>(w.Step).Single().Text = path;
+                    w.Click("Next >");
+                    w.WaitFor("Finish");
+                    Assert.StartsWith("Saving database snapshot.", WizardDriver.All<Label>(w.Step).Single().Text);
+                    w.Click("Restart");
+                    w.WaitFor("Selecting action");
+                }
+            });
+
+            Assert.Equal(4, Database.Read(saved[0], GarteTo.DataModel.Serialization.SerializationMode.Binary).Objects.Count);
+            Assert.Equal(4, Database.Read(saved[1], GarteTo.DataModel.Serialization.SerializationMode.Xml).Objects.Count);
+            Assert.Equal(saved.Reverse(), WizardControl.WizardContext.LastSnapshots.GetStringArray().Take(2));
+        }
+
+        [Fact]
+        public void SynchronizeIntoTheServerAfterAWrongPassword()
+        {
+            using (var connection = new System.Data.SqlClient.SqlConnection(this.server.ConnectionString("master")))
+            {
+                connection.Open();
+                new System.Data.SqlClient.SqlCommand("CREATE DATABASE WizardTarget", connection).ExecuteNonQuery();
+            }
+            string source = Path.GetFileName(WriteSnapshot(EngineTests.Sample(), ".xml"));
+            WizardControl.WizardContext.LastConnections.Add(new AddressConnection(this.server.ConnectionString("WizardTarget")));
+            WizardControl.WizardContext.LastConnections.Add(new AddressConnection(this.server.ConnectionString("Nowhere", "wrong")));
+
+            WizardDriver.Run(w =>
+            {
+                w.Check("Synchronize a target database structure with a source");
+                w.Click("Next >");
+                w.WaitFor("Selecting source database");
+                w.Check(SnapshotChoice);
+                w.Choose(source);
+                w.Click("Next >");
+                w.WaitFor("Selecting target database");
+                w.Choose("Database: Nowhere");
+                w.Click("Next >");
+                w.Pump(500);
+                Assert.Equal("Selecting target database", w.Title);
+                Assert.Contains(w.Messages, m => m.StartsWith("Failed to connect to a database: Login failed for user 'tester'."));
+                w.Choose("Database: WizardTarget");
+                w.Click("Next >");
+                w.WaitFor("Databases comparison");
+                w.Click("Next >");
+                w.WaitFor("Synchronization scripts");
+                w.Click("Next >");
+                w.WaitFor("Update log");
+                string log = WizardDriver.All<TextBox>(w.Step).Single().Text;
+                Assert.Contains("CREATE TABLE [dbo].[Orders]", log);
+                Assert.StartsWith("-- ", log);
+                w.Click("Next >");
+                w.WaitFor("Finish");
+                Assert.StartsWith("Synchronization of two database structures.", WizardDriver.All<Label>(w.Step).Single().Text);
+                w.Click("Restart");
+            });
+
+            Database target = new DatabaseSync().ReverseDatabase(this.server.ConnectionString("WizardTarget"));
+            Assert.Equal(new[] { "Customers", "Orders", "PK_Orders", "V" }, target.Objects.Select(o => o.Name).OrderBy(n => n));
+        }
+
+        [Fact]
+        public void CancelMidwayNamesTheInterruptedStep()
+        {
+            WizardDriver.Run(w =>
+            {
+                w.Click("Next >");
+                w.WaitFor("Selecting source database");
+                w.Answer(DialogResult.No);
+                w.Click("Cancel");
+                w.Pump(500);
+                Assert.Equal("Selecting source database", w.Title);
+                w.Answer(DialogResult.Yes);
+                w.Click("Cancel");
+                w.WaitFor("Finish");
+                Assert.EndsWith("Master interrupted work at step: Selecting source database", WizardDriver.All<Label>(w.Step).Single().Text);
+                w.Click("Restart");
+                w.WaitFor("Selecting action");
+                Assert.False(WizardControl.WizardContext.WizardStepCollection.HasStepsWithStatus(StepStatus.Canceled));
+            });
+        }
+    }
+}
