@@ -72,7 +72,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
                 // dropped.
                 if (maxCount > 0 && Count >= maxCount)
                 {
-                    RemoveAt(Count - 1);
+                    RemoveAt(base.Count - 1);
                 }
 
                 // A repeated address is moved to the top instead of being stored twice, using the
