@@ -168,5 +168,44 @@ namespace Tests
                 Assert.False(WizardControl.WizardContext.WizardStepCollection.HasStepsWithStatus(StepStatus.Canceled));
             });
         }
+
+        [Fact]
+        public void RecentListsAreKeptWithoutPasswords()
+        {
+            string[] files = { WriteSnapshot(EngineTests.Sample(), ".xml"), WriteSnapshot(EngineTests.Sample(), ".dbsnap") };
+            WizardControl.WizardContext.LastConnections.Add(new AddressConnection(this.server.ConnectionString("Shop")));
+
+            WizardDriver.Run(w => { });
+
+            GarteTo.DataModel.UI.Windows.Forms.Properties.Settings settings = GarteTo.DataModel.UI.Windows.Forms.Properties.Settings.Default;
+            settings.Reload();
+            Assert.Equal(files.Reverse(), settings.LastSnapshots.Cast<string>().Take(2));
+            string connection = settings.LastConnections.Cast<string>().First();
+            Assert.Contains("User ID=tester", connection);
+            Assert.DoesNotContain("Secret", connection);
+        }
+
+        [Fact]
+        public void LocalizationFileSetsTheTextsAndAMissingOneTheDefaults()
+        {
+            string folder = Path.Combine(SqlServerFixture.Root, "examples/localization");
+            try
+            {
+                WizardControl.SetLocalization(folder, "Russian.txt");
+                WizardDriver.Run(w =>
+                {
+                    Assert.Equal("Выбор действия", w.Title);
+                    Assert.Contains(WizardDriver.All<RadioButton>(w.Step), r => r.Text == "Сравнить структуры двух баз данных");
+                    w.Click("Далее >");
+                    w.WaitFor("Выбор исходной базы данных");
+                    Assert.Contains(WizardDriver.All<RadioButton>(w.Step), r => r.Text == "Соединение с базой данных");
+                });
+            }
+            finally
+            {
+                WizardControl.SetLocalization(folder, "Missing.txt");
+            }
+            WizardDriver.Run(w => Assert.Equal("Selecting action", w.Title));
+        }
     }
 }

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Specialized;
 using System.Drawing;
 using System.Windows.Forms;
 using GarteTo.DataModel.Localization;
+using GarteTo.DataModel.UI.Windows.Forms.Properties;
 
 namespace GarteTo.DataModel.UI.Windows.Forms
 {
@@ -15,7 +17,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 		/// <summary>
 		/// One context for the whole wizard; the step constructors read it before any control has a parent.
 		/// </summary>
-		private static readonly WizardContext wizardContext = new WizardContext();
+		private static readonly WizardContext wizardContext = WizardControl.LoadSettings();
 
 		private readonly Label titleLabel = new Label();
 		private readonly Label textLabel = new Label();
@@ -70,6 +72,52 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 		internal static WizardContext WizardContext
 		{
 			get { return WizardControl.wizardContext; }
+		}
+
+		/// <summary>
+		/// Sets the wizard's language from the localization file name in folder; a missing file
+		/// gives the default language. Wizards made afterwards show its texts.
+		/// </summary>
+		public static void SetLocalization(string folder, string name)
+		{
+			WizardControl.WizardContext.SetLocalization(folder, name);
+		}
+
+		/// <summary>
+		/// The context starts with the recent lists kept in the user settings.
+		/// </summary>
+		private static WizardContext LoadSettings()
+		{
+			WizardContext context = new WizardContext();
+			context.LoadSnapshots(Settings.Default.LastSnapshots);
+			context.LoadConnections(Settings.Default.LastConnections);
+			context.LoadAssemblies(Settings.Default.LastAssemblies);
+			context.LoadServers(Settings.Default.LastServers);
+			return context;
+		}
+
+		private static StringCollection ToCollection(string[] items)
+		{
+			StringCollection collection = new StringCollection();
+			collection.AddRange(items);
+			return collection;
+		}
+
+		/// <summary>
+		/// When the wizard ends, its recent lists are written back to the user settings.
+		/// </summary>
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				WizardContext context = WizardControl.WizardContext;
+				Settings.Default.LastSnapshots = WizardControl.ToCollection(context.LastSnapshots.GetStringArray());
+				Settings.Default.LastConnections = WizardControl.ToCollection(context.LastConnections.GetStringArray());
+				Settings.Default.LastAssemblies = WizardControl.ToCollection(context.LastAssemblies.GetStringArray());
+				Settings.Default.LastServers = WizardControl.ToCollection(context.LastServers.ToArray());
+				Settings.Default.Save();
+			}
+			base.Dispose(disposing);
 		}
 
 		private void AddButton(FlowLayoutPanel panel, Button button, string key, string text, EventHandler click)
