@@ -82,6 +82,11 @@ namespace Tests
 
         private void AnswerMessageBoxes()
         {
+            foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "DialogForm").ToList())
+            {
+                this.Messages.Add("file dialog");
+                form.DialogResult = DialogResult.Cancel;
+            }
             foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
             {
                 FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);

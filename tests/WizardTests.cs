@@ -207,5 +207,41 @@ namespace Tests
             }
             WizardDriver.Run(w => Assert.Equal("Selecting action", w.Title));
         }
+
+        [Fact]
+        public void LinqToSqlModelComparedWithTheServerDatabase()
+        {
+            string target = Path.GetFileName(WriteSnapshot(new DatabaseSync().ReverseDatabase(this.server.ConnectionString("Shop")), ".xml"));
+            string notAssembly = Path.GetTempFileName();
+            WizardControl.WizardContext.LastAssemblies.Add(new AddressAssembly(notAssembly, true));
+            WizardControl.WizardContext.LastAssemblies.Add(new AddressAssembly(typeof(LinqModel.ShopContext).Assembly.Location, true));
+
+            WizardDriver.Run(w =>
+            {
+                w.Click("Next >");
+                w.WaitFor("Selecting source database");
+                w.Check("Linq To Sql Model");
+                w.Choose(Path.GetFileName(notAssembly));
+                w.Pump(500);
+                Assert.Contains("Error: DLL or an executable program is invalid", w.Messages);
+                w.Choose("Tests.dll");
+                ListBox types = WizardDriver.All<ListBox>(w.Step).Single();
+                Assert.Equal(new object[] { "ShopContext" }, types.Items.Cast<object>());
+                types.SelectedIndex = -1;
+                types.SelectedIndex = 0;
+                w.Click("Next >");
+                w.WaitFor("Selecting target database");
+                Assert.EndsWith("Tests.LinqModel.ShopContext", WizardControl.WizardContext.GetOperationDescription(true, false).Trim());
+                w.Check(SnapshotChoice);
+                w.Choose(target);
+                w.Click("Next >");
+                w.WaitFor("Databases comparison");
+                DataGridView grid = WizardDriver.All<DataGridView>(w.Step).Single();
+                string[] rows = grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["ObjectName"].Value + "|" + r.Cells["StatusText"].Value).ToArray();
+                Assert.Equal(new[] { "Database|Different", "Tables (2 objects)|Identical", "Customers|Identical", "Orders|Identical",
+                    "Schemas (1 objects)|Identical", "Sales|Identical", "Constraints (3 objects)|Identical", "PK_Customers|Identical", "PK_Orders|Identical",
+                    "FK_Orders_Customers|Identical", "Stored procedures (1 objects)|Different", "GetCustomer|Delettee", "Views (1 objects)|Different", "BigOrders|Delettee" }, rows);
+            });
+        }
     }
 }

@@ -43,6 +43,11 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 		private AddressLinqAssembly lnq;
 
 		/// <summary>
+		/// The list starts on its "(New...)" entry.
+		/// </summary>
+		private int selectedAssemblyIndex;
+
+		/// <summary>
 		/// Only a selection in typesListBox sets this, so it keeps the last context picked.
 		/// </summary>
 		public AddressContext SelectedDataContext
@@ -66,6 +71,10 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 
     private void comboBoxAssembly_SelectedIndexChanged(object sender, EventArgs e)
     {
+      // Mono raises this event also when the list is shown or reset and the index stays.
+      if (comboBoxAssembly.SelectedIndex == this.selectedAssemblyIndex)
+        return;
+      this.selectedAssemblyIndex = comboBoxAssembly.SelectedIndex;
       this.bindingSource.Position = comboBoxAssembly.SelectedIndex;
 
       // A dummy entry stands for "browse": it opens the file dialog instead of listing types, and
@@ -110,7 +119,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 			// Right after a removal the dialog is skipped once, and the flag is cleared.
 			if (!this.flgAfterRemove)
 			{
-				if (DataBindedControl.ResultOpenFileDialog(DataBindedControl.TypeFile.Dll, this.bindingSource) == DialogResult.OK)
+				if (DataBindedControl.ResultOpenFileDialog(DataBindedControl.TypeFile.LinqAssembly, this.bindingSource) == DialogResult.OK)
 				{
 				if (this.AddNewElement(new AddressAssembly(DataBindedControl.OpenFileDialogFileName, true)))
 					PopulateListBoxByTypes(this.typesListBox, false);
