@@ -35,7 +35,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 			this.serverComboBox.DropDown += this.serverComboBox_DropDown;
 			this.databaseComboBox.DropDown += this.databaseComboBox_DropDown;
 			this.authenticationComboBox.SelectedIndexChanged += this.authenticationComboBox_SelectedIndexChanged;
-			AddConnectionForm.Layout(this,
+			AddConnectionForm.LayoutFields(this,
 				new Control[] { this.serverComboBox, this.authenticationComboBox, this.userTextBox, this.passwordTextBox, this.databaseComboBox },
 				Language.CurrentLanguage.GetString(Section, "server", "Server"),
 				Language.CurrentLanguage.GetString(Section, "authentication", "Authentication"),
@@ -71,7 +71,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 		/// <summary>
 		/// Lays out labelled fields with OK and Cancel buttons.
 		/// </summary>
-		internal static void Layout(Form form, Control[] fields, params string[] labels)
+		internal static void LayoutFields(Form form, Control[] fields, params string[] labels)
 		{
 			TableLayoutPanel panel = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2, AutoSize = true, Padding = new Padding(10) };
 			for (int i = 0; i < fields.Length; i++)

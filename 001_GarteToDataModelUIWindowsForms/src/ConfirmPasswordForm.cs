@@ -16,7 +16,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 		internal ConfirmPasswordForm()
 		{
 			this.Text = Language.CurrentLanguage.GetString(Section, "Text", "Enter password");
-			AddConnectionForm.Layout(this, new Control[] { this.userNameTextBox, this.passwordTextBox },
+			AddConnectionForm.LayoutFields(this, new Control[] { this.userNameTextBox, this.passwordTextBox },
 				Language.CurrentLanguage.GetString(Section, "user", "User"), Language.CurrentLanguage.GetString(Section, "password", "Password"));
 		}
 
