@@ -139,6 +139,16 @@ namespace Tests
             }
         }
 
+        internal const string SnapshotChoice = "Upload database snapshot from file";
+
+        /// <summary>Chooses a recent snapshot on a database step and goes on.</summary>
+        internal void ChooseSnapshot(string file)
+        {
+            this.Check(SnapshotChoice);
+            this.Choose(file);
+            this.Click("Next >");
+        }
+
         /// <summary>Chooses the entry, in the current step's lists, whose text contains the given text.</summary>
         internal void Choose(string text)
         {

@@ -10,7 +10,6 @@ namespace Tests
     [Collection("server")]
     public class WizardTests
     {
-        private const string SnapshotChoice = "Upload database snapshot from file";
         private readonly SqlServerFixture server;
 
         public WizardTests(SqlServerFixture server)
@@ -39,13 +38,9 @@ namespace Tests
             {
                 w.Click("Next >");
                 w.WaitFor("Selecting source database");
-                w.Check(SnapshotChoice);
-                w.Choose(source);
-                w.Click("Next >");
+                w.ChooseSnapshot(source);
                 w.WaitFor("Selecting target database");
-                w.Check(SnapshotChoice);
-                w.Choose(targetFile);
-                w.Click("Next >");
+                w.ChooseSnapshot(targetFile);
                 w.WaitFor("Databases comparison");
                 w.Pump(300);
                 Assert.Empty(w.Messages);
@@ -84,9 +79,7 @@ namespace Tests
                     w.Check("Save a database snapshot to a file");
                     w.Click("Next >");
                     w.WaitFor("Selecting source database");
-                    w.Check(SnapshotChoice);
-                    w.Choose(source);
-                    w.Click("Next >");
+                    w.ChooseSnapshot(source);
                     w.WaitFor("Saving database snapshot to a file");
                     WizardDriver.All<TextBox>(w.Step).Single().Text = path;
                     w.Click("Next >");
@@ -119,9 +112,7 @@ namespace Tests
                 w.Check("Synchronize a target database structure with a source");
                 w.Click("Next >");
                 w.WaitFor("Selecting source database");
-                w.Check(SnapshotChoice);
-                w.Choose(source);
-                w.Click("Next >");
+                w.ChooseSnapshot(source);
                 w.WaitFor("Selecting target database");
                 w.Choose("Database: Nowhere");
                 w.Click("Next >");
@@ -232,9 +223,7 @@ namespace Tests
                 w.Click("Next >");
                 w.WaitFor("Selecting target database");
                 Assert.EndsWith("Tests.LinqModel.ShopContext", WizardControl.WizardContext.GetOperationDescription(true, false).Trim());
-                w.Check(SnapshotChoice);
-                w.Choose(target);
-                w.Click("Next >");
+                w.ChooseSnapshot(target);
                 w.WaitFor("Databases comparison");
                 DataGridView grid = WizardDriver.All<DataGridView>(w.Step).Single();
                 string[] rows = grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["ObjectName"].Value + "|" + r.Cells["StatusText"].Value).ToArray();
