@@ -13,6 +13,8 @@ namespace Tests
 
         public SqlServerFixture()
         {
+            // The wizard offers its LINQ to SQL plug-in where the .NET 3.5 flag is set.
+            Microsoft.Win32.Registry.SetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\NET Framework Setup\NDP\v3.5", "Install", 1);
             string exe = Path.Combine(Root, "stubs/SqlServer/bin/Debug/net48/SqlServer.exe");
             this.process = Process.Start(new ProcessStartInfo("mono", string.Format("\"{0}\" 0 tester Secret#1 \"{1}\"", exe, Path.Combine(Root, "examples/sample.sql")))
             {
