@@ -33,12 +33,20 @@ namespace Tests
             target.Objects.Add(EngineTests.NewTable("Gone", "Id"));
             string source = Path.GetFileName(WriteSnapshot(EngineTests.Sample(), ".xml"));
             string targetFile = Path.GetFileName(WriteSnapshot(target, ".xml"));
+            string missing = WriteSnapshot(target, ".xml");
+            File.Delete(missing);
 
             WizardDriver.Run(w =>
             {
                 w.Click("Next >");
                 w.WaitFor("Selecting source database");
-                w.ChooseSnapshot(source);
+                w.ChooseSnapshot(Path.GetFileName(missing));
+                w.Pump(500);
+                Assert.Equal("Selecting source database", w.Title);
+                Assert.Equal("Exclamation: Datbase snapshot is not found:" + System.Environment.NewLine + " " + missing, w.Messages.Single());
+                w.Messages.Clear();
+                w.Choose(source);
+                w.Click("Next >");
                 w.WaitFor("Selecting target database");
                 w.ChooseSnapshot(targetFile);
                 w.WaitFor("Databases comparison");
