@@ -56,9 +56,9 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 			this.Controls.Add(buttons);
 			this.Size = new Size(800, 600);
 
-			// The context is made once: a wizard made again gets new first and last steps.
+			// The context is made once: a wizard made again starts anew with new first and last steps.
 			WizardStepCollection steps = WizardControl.WizardContext.WizardStepCollection;
-			steps.PrepareForNewWork(false);
+			int firstStep = WizardControl.WizardContext.Restart();
 			if (steps.Count == 0)
 			{
 				steps.Add(new WizardStep(null));
@@ -66,7 +66,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 			}
 			steps[0].StepControl = new SelectActionStepControl();
 			steps[1].StepControl = new FinishStepControl();
-			this.ShowStep(WizardControl.WizardContext.Restart());
+			this.ShowStep(firstStep);
 		}
 
 		internal static WizardContext WizardContext
