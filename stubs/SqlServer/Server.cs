@@ -399,7 +399,7 @@ namespace SqlServerStandIn
                     break;
                 case "types":
                     foreach (KeyValuePair<string, int> type in Types)
-                        row(new object[] { "user_type_id", type.Value, "system_type_id", type.Value, "name", type.Key });
+                        row(new object[] { "user_type_id", type.Value, "name", type.Key });
                     break;
                 case "objects":
                     foreach (SchemaObject o in objects)
@@ -408,7 +408,7 @@ namespace SqlServerStandIn
                         string type = o is Table ? "U" : o is View ? "V" : o is StoredProcedure ? "P" : o is ScalarFunction ? "FN" : o is TableValuedFunction ? "TF" : o is Trigger ? "TR"
                             : c.ConstraintKind == ConstraintKind.PrimaryKey ? "PK" : c.ConstraintKind == ConstraintKind.Unique ? "UQ" : "F";
                         row(new object[] { "object_id", objectId(o), "schema_id", schemaId(o.SchemaName), "parent_object_id", c == null ? 0 : objectId(table(c.SchemaName, c.TableName)),
-                            "name", o.Name, "type", type, "is_ms_shipped", 0 });
+                            "name", o.Name, "type", type });
                     }
                     break;
                 case "columns":
@@ -421,7 +421,7 @@ namespace SqlServerStandIn
                             bool unicode = name == "nvarchar" || name == "nchar";
                             bool decimalType = name == "decimal" || name == "numeric";
                             int length = size == "max" ? -1 : size == string.Empty || decimalType ? 0 : int.Parse(size) * (unicode ? 2 : 1);
-                            row(new object[] { "object_id", objectId(t), "column_id", columnId(t, c.Name), "name", c.Name, "system_type_id", Types[name], "user_type_id", Types[name],
+                            row(new object[] { "object_id", objectId(t), "column_id", columnId(t, c.Name), "name", c.Name, "user_type_id", Types[name],
                                 "max_length", length, "precision", decimalType ? int.Parse(size) : 0, "scale", type.Groups[3].Success ? int.Parse(type.Groups[3].Value) : 0,
                                 "is_nullable", c.Nullable ? 1 : 0 });
                         }
@@ -433,8 +433,7 @@ namespace SqlServerStandIn
                         Table t = table(c.SchemaName, c.TableName);
                         int indexId = 1 + keys.Where(k => Same(k.TableName, c.TableName) && Same(k.SchemaName, c.SchemaName)).ToList().IndexOf(c);
                         if (view == "indexes")
-                            row(new object[] { "object_id", objectId(t), "index_id", indexId, "name", c.Name,
-                                "is_primary_key", c.ConstraintKind == ConstraintKind.PrimaryKey ? 1 : 0, "is_unique_constraint", c.ConstraintKind == ConstraintKind.Unique ? 1 : 0 });
+                            row(new object[] { "object_id", objectId(t), "index_id", indexId, "name", c.Name });
                         else
                             for (int i = 0; i < c.Columns.Count; i++)
                                 row(new object[] { "object_id", objectId(t), "index_id", indexId, "column_id", columnId(t, c.Columns[i]), "key_ordinal", i + 1 });
@@ -446,7 +445,7 @@ namespace SqlServerStandIn
                         Table parent = table(c.SchemaName, c.TableName);
                         Table referenced = table(c.ReferencedSchema, c.ReferencedTable);
                         for (int i = 0; i < c.Columns.Count; i++)
-                            row(new object[] { "constraint_object_id", objectId(c), "constraint_column_id", i + 1, "parent_object_id", objectId(parent), "parent_column_id", columnId(parent, c.Columns[i]),
+                            row(new object[] { "constraint_object_id", objectId(c), "constraint_column_id", i + 1, "parent_column_id", columnId(parent, c.Columns[i]),
                                 "referenced_object_id", objectId(referenced), "referenced_column_id", columnId(referenced, c.ReferencedColumns[i]) });
                     }
                     break;
