@@ -16,6 +16,8 @@ namespace Tests
         /// <summary>The message boxes answered so far: their captions and texts.</summary>
         internal readonly List<string> Messages = new List<string>();
         private DialogResult answer = DialogResult.Yes;
+        /// <summary>The new-connection dialog is filled with this connection string and accepted.</summary>
+        internal string NewConnection;
 
         private static readonly System.Collections.Concurrent.BlockingCollection<Action> Work = new System.Collections.Concurrent.BlockingCollection<Action>();
 
@@ -86,6 +88,18 @@ namespace Tests
             {
                 this.Messages.Add("file dialog");
                 form.DialogResult = DialogResult.Cancel;
+            }
+            foreach (AddConnectionForm form in Application.OpenForms.OfType<AddConnectionForm>().ToList())
+            {
+                var connection = new System.Data.SqlClient.SqlConnectionStringBuilder(this.NewConnection);
+                ComboBox[] combos = All<ComboBox>(form).Where(c => c.Parent is TableLayoutPanel).ToArray();
+                TextBox[] boxes = All<TextBox>(form).Where(t => t.Parent is TableLayoutPanel).ToArray();
+                combos[0].Text = connection.DataSource;
+                combos[1].SelectedIndex = 1;
+                boxes[0].Text = connection.UserID;
+                boxes[1].Text = connection.Password;
+                combos[2].Text = connection.InitialCatalog;
+                form.DialogResult = DialogResult.OK;
             }
             foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
             {
@@ -158,6 +172,8 @@ namespace Tests
                 if (index >= 0)
                 {
                     combo.SelectedIndex = index;
+                    // A user's pick also commits the selection.
+                    typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(combo, new object[] { EventArgs.Empty });
                     return;
                 }
             }

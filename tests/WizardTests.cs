@@ -111,8 +111,7 @@ namespace Tests
                 connection.Open();
                 new System.Data.SqlClient.SqlCommand("CREATE DATABASE WizardTarget", connection).ExecuteNonQuery();
             }
-            string source = Path.GetFileName(WriteSnapshot(EngineTests.Sample(), ".xml"));
-            WizardControl.WizardContext.LastConnections.Add(new AddressConnection(this.server.ConnectionString("WizardTarget")));
+            WizardControl.WizardContext.LastConnections.Add(new AddressConnection(this.server.ConnectionString("Shop")));
             WizardControl.WizardContext.LastConnections.Add(new AddressConnection(this.server.ConnectionString("Nowhere", "wrong")));
 
             WizardDriver.Run(w =>
@@ -120,14 +119,24 @@ namespace Tests
                 w.Check("Synchronize a target database structure with a source");
                 w.Click("Next >");
                 w.WaitFor("Selecting source database");
-                w.ChooseSnapshot(source);
+                w.Choose("Database: Shop");
+                w.Click("Next >");
                 w.WaitFor("Selecting target database");
                 w.Choose("Database: Nowhere");
                 w.Click("Next >");
                 w.Pump(500);
                 Assert.Equal("Selecting target database", w.Title);
                 Assert.Contains(w.Messages, m => m.StartsWith("Failed to connect to a database: Login failed for user 'tester'."));
-                w.Choose("Database: WizardTarget");
+                // The target is a new entry at the top of the list the source step shares.
+                w.NewConnection = this.server.ConnectionString("WizardTarget");
+                WizardDriver.All<Button>(WizardDriver.All<ConnectToDbControl>(w.Step).Single()).First(b => b.Text == "...").PerformClick();
+                w.Click("< Back");
+                w.WaitFor("Selecting source database");
+                ComboBox connections = WizardDriver.All<ComboBox>(WizardDriver.All<ConnectToDbControl>(w.Step).Single()).Single();
+                Assert.Contains("Database: Shop", connections.Text);
+                Assert.Contains(connections.Items.Cast<object>(), i => connections.GetItemText(i).Contains("Database: WizardTarget"));
+                w.Click("Next >");
+                w.WaitFor("Selecting target database");
                 w.Click("Next >");
                 w.WaitFor("Databases comparison");
                 w.Click("Next >");
@@ -135,7 +144,7 @@ namespace Tests
                 w.Click("Next >");
                 w.WaitFor("Update log");
                 string log = WizardDriver.All<TextBox>(w.Step).Single().Text;
-                Assert.Contains("CREATE TABLE [dbo].[Orders]", log);
+                Assert.Contains("CREATE TABLE [Sales].[Orders]", log);
                 Assert.StartsWith("-- ", log);
                 w.Click("Next >");
                 w.WaitFor("Finish");
@@ -144,7 +153,8 @@ namespace Tests
             });
 
             Database target = new DatabaseSync().ReverseDatabase(this.server.ConnectionString("WizardTarget"));
-            Assert.Equal(new[] { "Customers", "Orders", "PK_Orders", "V" }, target.Objects.Select(o => o.Name).OrderBy(n => n));
+            Database source = new DatabaseSync().ReverseDatabase(this.server.ConnectionString("Shop"));
+            Assert.Equal(source.Objects.Select(o => o.Name).OrderBy(n => n), target.Objects.Select(o => o.Name).OrderBy(n => n));
         }
 
         [Fact]

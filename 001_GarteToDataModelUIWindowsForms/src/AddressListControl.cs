@@ -27,9 +27,24 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 			this.deleteButton.Click += this.deleteButton_Click;
 		}
 
+		/// <summary>
+		/// The address chosen on this step: the other database step shares the list and may add to it.
+		/// </summary>
+		private AddressDatabase chosen;
+
 		protected AddressDatabase Current
 		{
-			get { return (AddressDatabase)this.bindingSource.Current; }
+			get { return this.chosen; }
+		}
+
+		/// <summary>
+		/// Lists the shared list's present entries with this step's choice selected.
+		/// </summary>
+		internal override void Activate()
+		{
+			base.Activate();
+			this.bindingSource.Position = this.bindingSource.IndexOf(this.chosen);
+			this.chosen = (AddressDatabase)this.bindingSource.Current;
 		}
 
 		protected abstract void Edit();
@@ -52,20 +67,23 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 		private void comboBox_SelectionChangeCommitted(object sender, EventArgs e)
 		{
 			this.bindingSource.Position = this.comboBox.SelectedIndex;
+			this.chosen = (AddressDatabase)this.bindingSource.Current;
 			if (this.Current.IsDammy)
 			{
-				this.Edit();
+				this.editButton_Click(sender, e);
 			}
 		}
 
 		private void editButton_Click(object sender, EventArgs e)
 		{
 			this.Edit();
+			this.chosen = (AddressDatabase)this.bindingSource.Current;
 		}
 
 		private void deleteButton_Click(object sender, EventArgs e)
 		{
 			this.RemoveElement();
+			this.chosen = (AddressDatabase)this.bindingSource.Current;
 		}
 	}
 }

@@ -238,7 +238,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
             get { return this.toolTip; }
         }
 
-        internal void Activate()
+        internal virtual void Activate()
         {
             if (bindingSource != null)
                 bindingSource.ResetBindings(false);

@@ -121,6 +121,11 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 
         internal override void Activate()
         {
+            connectToDbControl.Activate();
+            if (loadSnapshotControl != null)
+                loadSnapshotControl.Activate();
+            if (linqToSqlUserControl is DataBindedControl)
+                ((DataBindedControl)linqToSqlUserControl).Activate();
         }
 
         internal override bool ActivateNext()

@@ -48,6 +48,20 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 		private int selectedAssemblyIndex;
 
 		/// <summary>
+		/// The entry whose types are listed: the other database step shares the list and may add to it.
+		/// </summary>
+		private object selectedAssembly;
+
+		/// <summary>
+		/// Lists the shared list's present entries with this step's choice selected.
+		/// </summary>
+		internal override void Activate()
+		{
+			base.Activate();
+			this.bindingSource.Position = this.selectedAssemblyIndex = Math.Max(0, this.bindingSource.IndexOf(this.selectedAssembly));
+		}
+
+		/// <summary>
 		/// Only a selection in typesListBox sets this, so it keeps the last context picked.
 		/// </summary>
 		public AddressContext SelectedDataContext
@@ -138,6 +152,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 
 		if (!asDefault)
 		  {
+		  selectedAssembly = bindingSource.Current;
 		  lnq = new AddressLinqAssembly((AddressAssembly)bindingSource.Current);
 		  foreach (var x in lnq.ListContexts)
 			  listBox.Items.Add(x.Text);
