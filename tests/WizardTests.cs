@@ -137,6 +137,7 @@ namespace Tests
                 Assert.Contains(connections.Items.Cast<object>(), i => connections.GetItemText(i).Contains("Database: WizardTarget"));
                 w.Click("Next >");
                 w.WaitFor("Selecting target database");
+                Assert.Contains("Database: WizardTarget", WizardDriver.All<ComboBox>(WizardDriver.All<ConnectToDbControl>(w.Step).Single()).Single().Text);
                 w.Click("Next >");
                 w.WaitFor("Databases comparison");
                 w.Click("Next >");

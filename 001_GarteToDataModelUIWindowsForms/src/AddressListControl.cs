@@ -44,6 +44,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 		{
 			base.Activate();
 			this.bindingSource.Position = this.bindingSource.IndexOf(this.chosen);
+			this.comboBox.SelectedIndex = this.bindingSource.Position;
 			this.chosen = (AddressDatabase)this.bindingSource.Current;
 		}
 

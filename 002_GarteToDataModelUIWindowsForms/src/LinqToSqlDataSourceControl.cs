@@ -58,7 +58,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 		internal override void Activate()
 		{
 			base.Activate();
-			this.bindingSource.Position = this.selectedAssemblyIndex = Math.Max(0, this.bindingSource.IndexOf(this.selectedAssembly));
+			this.comboBoxAssembly.SelectedIndex = this.bindingSource.Position = this.selectedAssemblyIndex = Math.Max(0, this.bindingSource.IndexOf(this.selectedAssembly));
 		}
 
 		/// <summary>
