@@ -17,6 +17,23 @@ namespace Tests
             this.server = server;
         }
 
+        internal static Table NewTable(string name, params string[] columns)
+        {
+            Table table = new Table { Name = name, SchemaName = "dbo" };
+            table.Columns.AddRange(columns.Select(c => new Column { Name = c, DataType = "int", Nullable = false }));
+            return table;
+        }
+
+        internal static Database Sample()
+        {
+            Database db = new Database { Name = "Sample" };
+            db.Objects.Add(NewTable("Orders", "Id", "CustomerId"));
+            db.Objects.Add(NewTable("Customers", "Id", "Rank"));
+            db.Objects.Add(new Constraint { Name = "PK_Orders", SchemaName = "dbo", TableName = "Orders", Columns = { "Id" } });
+            db.Objects.Add(new GarteTo.DataModel.MsSql.View { Name = "V", SchemaName = "dbo", Definition = "CREATE VIEW [dbo].[V] AS SELECT 1 AS A" });
+            return db;
+        }
+
         internal static string WriteSnapshot(Database db, string extension)
         {
             string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + extension);
@@ -28,10 +45,10 @@ namespace Tests
         [Fact]
         public void CompareTwoSnapshots()
         {
-            Database target = EngineTests.Sample();
+            Database target = Sample();
             target.Objects.RemoveAt(0);
-            target.Objects.Add(EngineTests.NewTable("Gone", "Id"));
-            string source = Path.GetFileName(WriteSnapshot(EngineTests.Sample(), ".xml"));
+            target.Objects.Add(NewTable("Gone", "Id"));
+            string source = Path.GetFileName(WriteSnapshot(Sample(), ".xml"));
             string targetFile = Path.GetFileName(WriteSnapshot(target, ".xml"));
             string missing = WriteSnapshot(target, ".xml");
             File.Delete(missing);
@@ -76,7 +93,7 @@ namespace Tests
         [Fact]
         public void SaveSnapshotsInBothFormatsAndRestart()
         {
-            string source = Path.GetFileName(WriteSnapshot(EngineTests.Sample(), ".xml"));
+            string source = Path.GetFileName(WriteSnapshot(Sample(), ".xml"));
             string folder = Path.GetDirectoryName(Path.GetTempFileName());
             string[] saved = { Path.Combine(folder, Path.GetRandomFileName() + ".dbsnap"), Path.Combine(folder, Path.GetRandomFileName() + ".xml") };
 
@@ -182,7 +199,7 @@ namespace Tests
         [Fact]
         public void RecentListsAreKeptWithoutPasswords()
         {
-            string[] files = { WriteSnapshot(EngineTests.Sample(), ".xml"), WriteSnapshot(EngineTests.Sample(), ".dbsnap") };
+            string[] files = { WriteSnapshot(Sample(), ".xml"), WriteSnapshot(Sample(), ".dbsnap") };
             WizardControl.WizardContext.LastConnections.Add(new AddressConnection(this.server.ConnectionString("Shop")));
 
             WizardDriver.Run(w => { });

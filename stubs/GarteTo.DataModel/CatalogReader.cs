@@ -70,7 +70,6 @@ namespace GarteTo.DataModel.MsSql
                     case "V": item = new View(); break;
                     case "P": item = new StoredProcedure(); break;
                     case "FN": item = new ScalarFunction(); break;
-                    case "IF":
                     case "TF": item = new TableValuedFunction(); break;
                     case "TR": item = new Trigger(); break;
                     default: continue;

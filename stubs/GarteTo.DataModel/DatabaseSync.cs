@@ -148,9 +148,9 @@ namespace GarteTo.DataModel.MsSql
 
         public DatabaseSynchronizer Compare(Database source, Database target)
         {
-            Dictionary<string, DatabaseObject> oldObjects = this.Included(target).ToDictionary(Key);
+            Dictionary<string, DatabaseObject> oldObjects = target.Objects.ToDictionary(Key);
             List<Synchronizer> synchronizers = new List<Synchronizer>();
-            foreach (DatabaseObject newObject in this.Included(source))
+            foreach (DatabaseObject newObject in source.Objects)
             {
                 DatabaseObject oldObject;
                 if (oldObjects.TryGetValue(Key(newObject), out oldObject))
@@ -166,11 +166,6 @@ namespace GarteTo.DataModel.MsSql
                 synchronizer.Skipped = !e.NeedSynchronizing;
             }
             return new DatabaseSynchronizer(synchronizers);
-        }
-
-        private IEnumerable<DatabaseObject> Included(Database database)
-        {
-            return database.Objects.Where(o => this.Options.SynchronizePrincipals || !(o is Role || o is User));
         }
 
         private static string Key(DatabaseObject o)

@@ -31,11 +31,7 @@ namespace GarteTo.DataModel.MsSql
 
     [Serializable]
     [XmlInclude(typeof(Table)), XmlInclude(typeof(Constraint)), XmlInclude(typeof(Schema)), XmlInclude(typeof(View))]
-    [XmlInclude(typeof(StoredProcedure)), XmlInclude(typeof(ScalarFunction)), XmlInclude(typeof(TableValuedFunction))]
-    [XmlInclude(typeof(Trigger)), XmlInclude(typeof(UserDefinedType)), XmlInclude(typeof(CLRType)), XmlInclude(typeof(TableTypeSql10))]
-    [XmlInclude(typeof(Role)), XmlInclude(typeof(User)), XmlInclude(typeof(Assembly)), XmlInclude(typeof(Default)), XmlInclude(typeof(Rule))]
-    [XmlInclude(typeof(XmlSchemaCollection)), XmlInclude(typeof(Synonym)), XmlInclude(typeof(CLRFunctionBase)), XmlInclude(typeof(Index))]
-    [XmlInclude(typeof(SpatialIndexSql10)), XmlInclude(typeof(XmlIndex)), XmlInclude(typeof(DdlTrigger))]
+    [XmlInclude(typeof(StoredProcedure)), XmlInclude(typeof(ScalarFunction)), XmlInclude(typeof(TableValuedFunction)), XmlInclude(typeof(Trigger))]
     public abstract class DatabaseObject
     {
         [XmlAttribute] public string Name { get; set; }
@@ -181,20 +177,20 @@ namespace GarteTo.DataModel.MsSql
     [Serializable] public class StoredProcedure : SchemaObject { internal override string Kind { get { return "PROCEDURE"; } } internal override int Order { get { return 80; } } }
     [Serializable] public class ScalarFunction : SchemaObject { internal override string Kind { get { return "FUNCTION"; } } internal override int Order { get { return 60; } } }
     [Serializable] public class TableValuedFunction : SchemaObject { internal override string Kind { get { return "FUNCTION"; } } internal override int Order { get { return 60; } } }
-    [Serializable] public class CLRFunctionBase : SchemaObject { internal override string Kind { get { return "FUNCTION"; } } internal override int Order { get { return 60; } } }
+    [Serializable] public class CLRFunctionBase : SchemaObject { internal override string Kind { get { return "FUNCTION"; } } }
     [Serializable] public class Trigger : SchemaObject { internal override string Kind { get { return "TRIGGER"; } } internal override int Order { get { return 90; } } }
-    [Serializable] public class UserDefinedType : SchemaObject { internal override string Kind { get { return "TYPE"; } } internal override int Order { get { return 15; } } }
+    [Serializable] public class UserDefinedType : SchemaObject { internal override string Kind { get { return "TYPE"; } } }
     [Serializable] public class CLRType : UserDefinedType { }
     [Serializable] public class TableTypeSql10 : UserDefinedType { }
     [Serializable] public class Default : SchemaObject { internal override string Kind { get { return "DEFAULT"; } } }
     [Serializable] public class Rule : SchemaObject { internal override string Kind { get { return "RULE"; } } }
-    [Serializable] public class XmlSchemaCollection : SchemaObject { internal override string Kind { get { return "XML SCHEMA COLLECTION"; } } internal override int Order { get { return 15; } } }
+    [Serializable] public class XmlSchemaCollection : SchemaObject { internal override string Kind { get { return "XML SCHEMA COLLECTION"; } } }
     [Serializable] public class Synonym : SchemaObject { internal override string Kind { get { return "SYNONYM"; } } }
-    [Serializable] public class Index : SchemaObject { internal override string Kind { get { return "INDEX"; } } internal override int Order { get { return 35; } } }
+    [Serializable] public class Index : SchemaObject { internal override string Kind { get { return "INDEX"; } } }
     [Serializable] public class SpatialIndexSql10 : Index { }
     [Serializable] public class XmlIndex : Index { }
-    [Serializable] public class Role : DatabaseObject { internal override string Kind { get { return "ROLE"; } } internal override int Order { get { return 5; } } }
-    [Serializable] public class User : DatabaseObject { internal override string Kind { get { return "USER"; } } internal override int Order { get { return 6; } } }
-    [Serializable] public class Assembly : DatabaseObject { internal override string Kind { get { return "ASSEMBLY"; } } internal override int Order { get { return 12; } } }
-    [Serializable] public class DdlTrigger : DatabaseObject { internal override string Kind { get { return "TRIGGER"; } } internal override int Order { get { return 95; } } internal override string DropScript() { return base.DropScript() + " ON DATABASE"; } }
+    [Serializable] public class Role : DatabaseObject { internal override string Kind { get { return "ROLE"; } } }
+    [Serializable] public class User : DatabaseObject { internal override string Kind { get { return "USER"; } } }
+    [Serializable] public class Assembly : DatabaseObject { internal override string Kind { get { return "ASSEMBLY"; } } }
+    [Serializable] public class DdlTrigger : DatabaseObject { internal override string Kind { get { return "TRIGGER"; } } }
 }

@@ -12,7 +12,7 @@ using System.Xml.Linq;
 namespace QWhale.Syntax
 {
     [Flags]
-    public enum SyntaxOptions { None = 0, Outline = 1, SmartIndent = 2, CodeCompletion = 4, Highlight = 8, Folding = 16 }
+    public enum SyntaxOptions { Outline = 1, SmartIndent = 2, CodeCompletion = 4, Highlight = 8, Folding = 16 }
 }
 
 namespace QWhale.Syntax.Parsers

@@ -16,7 +16,7 @@ namespace SqlServerStandIn
 
     internal sealed class Parser
     {
-        private static readonly Regex TokenPattern = new Regex(@"--[^\n]*|/\*.*?\*/|\[[^\]]*\]|N?'(?:[^']|'')*'|[@#\w]+|\S", RegexOptions.Singleline);
+        private static readonly Regex TokenPattern = new Regex(@"--[^\n]*|\[[^\]]*\]|[@\w]+|\S");
         private readonly string text;
         private readonly List<Token> tokens;
         private int index;
@@ -24,7 +24,7 @@ namespace SqlServerStandIn
         internal Parser(string text)
         {
             this.text = text;
-            this.tokens = TokenPattern.Matches(text).Cast<Match>().Where(m => !m.Value.StartsWith("--") && !m.Value.StartsWith("/*"))
+            this.tokens = TokenPattern.Matches(text).Cast<Match>().Where(m => !m.Value.StartsWith("--"))
                 .Select(m => new Token { Text = m.Value, Position = m.Index }).ToList();
         }
 

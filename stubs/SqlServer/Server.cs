@@ -15,13 +15,12 @@ namespace SqlServerStandIn
         internal int Number { get; private set; }
     }
 
-    /// <summary>What one statement gives: a result set (Columns, Rows), a row count, or a new current database.</summary>
+    /// <summary>What one statement gives: a result set (Columns, Rows) with its row count, or nothing.</summary>
     internal sealed class Result
     {
         internal string[] Columns;
         internal List<object[]> Rows;
         internal int Count = -1;
-        internal string Database;
     }
 
     internal sealed class Server
@@ -69,8 +68,7 @@ namespace SqlServerStandIn
                 {
                     Parser parser = new Parser(batch);
                     while (!parser.End)
-                        if (!parser.Accept(";"))
-                            results.Add(this.Statement(parser, ref database));
+                        results.Add(this.Statement(parser, ref database));
                 }
             return results;
         }
@@ -87,12 +85,12 @@ namespace SqlServerStandIn
                 if (!this.databases.ContainsKey(name))
                     throw new SqlError(911, "Database '{0}' does not exist. Make sure that the name is entered correctly.", name);
                 database = this.databases[name].Name;
-                return new Result { Database = database };
+                return new Result();
             }
             if (verb == "SELECT")
-                return this.Select(p, db);
-            if ((verb == "CREATE" || verb == "ALTER") && Regex.IsMatch(kind, "^(VIEW|PROC|PROCEDURE|FUNCTION|TRIGGER)$"))
-                return Module(p, db, start, verb == "ALTER");
+                return Select(p, db);
+            if (verb == "CREATE" && Regex.IsMatch(kind, "^(VIEW|PROCEDURE|FUNCTION|TRIGGER)$"))
+                return Module(p, db, start);
             p.Next();
             switch (verb + " " + kind)
             {
@@ -104,8 +102,6 @@ namespace SqlServerStandIn
                     break;
                 case "CREATE SCHEMA":
                     name = p.Name();
-                    if (p.Accept("AUTHORIZATION"))
-                        p.Name();
                     if (SchemaExists(db, name))
                         throw new SqlError(2714, "There is already an object named '{0}' in the database.", name);
                     db.Objects.Add(new Schema { Name = name });
@@ -134,7 +130,6 @@ namespace SqlServerStandIn
                     db.Objects.RemoveAll(o => o == table || o is Constraint && Same(((Constraint)o).SchemaName, table.SchemaName) && Same(((Constraint)o).TableName, table.Name));
                     break;
                 case "DROP VIEW":
-                case "DROP PROC":
                 case "DROP PROCEDURE":
                 case "DROP FUNCTION":
                 case "DROP TRIGGER":
@@ -174,8 +169,8 @@ namespace SqlServerStandIn
             db.Objects.Add(item);
         }
 
-        /// <summary>CREATE or ALTER of a view, procedure, function or trigger: the rest of the batch, kept as its CREATE text.</summary>
-        private static Result Module(Parser p, Database db, Token start, bool alter)
+        /// <summary>CREATE of a view, procedure, function or trigger: the rest of the batch, kept as its text.</summary>
+        private static Result Module(Parser p, Database db, Token start)
         {
             string kind = p.Next().Upper;
             string[] name = p.QualifiedName();
@@ -191,14 +186,7 @@ namespace SqlServerStandIn
                 item = new StoredProcedure();
             item.SchemaName = name[0];
             item.Name = name[1];
-            item.Definition = alter ? "CREATE" + text.Substring(5) : text;
-            if (alter)
-            {
-                SchemaObject old = db.Objects.OfType<SchemaObject>().FirstOrDefault(o => o.GetType() == item.GetType() && o.FullName == item.FullName);
-                if (old == null)
-                    throw new SqlError(208, "Invalid object name '{0}'.", item.FullName);
-                db.Objects.Remove(old);
-            }
+            item.Definition = text;
             AddObject(db, item);
             return new Result();
         }
@@ -211,10 +199,10 @@ namespace SqlServerStandIn
             p.Expect("(");
             do
             {
-                if (p.Peek().Upper == "CONSTRAINT" || p.Peek().Upper == "PRIMARY" || p.Peek().Upper == "UNIQUE" || p.Peek().Upper == "FOREIGN")
-                    constraints.Add(ConstraintDefinition(p, table));
+                if (p.Peek().Upper == "CONSTRAINT")
+                    constraints.Add(ConstraintDefinition(p));
                 else
-                    table.Columns.Add(ColumnDefinition(p, table, constraints));
+                    table.Columns.Add(ColumnDefinition(p));
             } while (p.Accept(","));
             p.Expect(")");
             AddObject(db, table);
@@ -226,22 +214,18 @@ namespace SqlServerStandIn
         {
             Table table = Find<Table>(p, db, "table");
             string action = p.Next().Upper;
-            string what = p.Peek().Upper;
-            if (action == "ADD" && (what == "CONSTRAINT" || what == "PRIMARY" || what == "UNIQUE" || what == "FOREIGN"))
-                AddConstraint(db, table, ConstraintDefinition(p, table));
+            if (action == "ADD" && p.Peek().Upper == "CONSTRAINT")
+                AddConstraint(db, table, ConstraintDefinition(p));
             else if (action == "ADD")
             {
-                List<Constraint> constraints = new List<Constraint>();
-                Column column = ColumnDefinition(p, table, constraints);
+                Column column = ColumnDefinition(p);
                 if (table.Columns.Any(c => Same(c.Name, column.Name)))
                     throw new SqlError(2705, "Column names in each table must be unique. Column name '{0}' in table '{1}' is specified more than once.", column.Name, table.FullName);
                 table.Columns.Add(column);
-                foreach (Constraint constraint in constraints)
-                    AddConstraint(db, table, constraint);
             }
             else if (action == "ALTER" && p.Accept("COLUMN"))
             {
-                Column column = ColumnDefinition(p, table, null);
+                Column column = ColumnDefinition(p);
                 int index = table.Columns.FindIndex(c => Same(c.Name, column.Name));
                 if (index < 0)
                     throw new SqlError(4924, "ALTER TABLE ALTER COLUMN failed because column '{0}' does not exist in table '{1}'.", column.Name, table.Name);
@@ -270,8 +254,8 @@ namespace SqlServerStandIn
                 throw new SqlError(102, "Incorrect syntax near '{0}'.", action);
         }
 
-        /// <summary>name type [(n[,m]|max)] [NULL|NOT NULL] [IDENTITY(s,i)] [[CONSTRAINT n] PRIMARY KEY|UNIQUE]</summary>
-        private static Column ColumnDefinition(Parser p, Table table, List<Constraint> constraints)
+        /// <summary>name type [(n[,m]|max)] [NULL|NOT NULL] [IDENTITY(s,i)]</summary>
+        private static Column ColumnDefinition(Parser p)
         {
             Column column = new Column { Name = p.Name(), Nullable = true };
             string type = p.Name().ToLowerInvariant();
@@ -286,7 +270,6 @@ namespace SqlServerStandIn
                 type += "(" + string.Join(",", args) + ")";
             }
             column.DataType = type;
-            string constraintName = null;
             while (!p.End && p.Peek().Text != "," && p.Peek().Text != ")")
             {
                 string word = p.Next().Upper;
@@ -296,35 +279,20 @@ namespace SqlServerStandIn
                     column.Nullable = true;
                 else if (word == "IDENTITY" && p.Accept("("))
                     while (p.Next().Text != ")") { }
-                else if (word == "CONSTRAINT")
-                    constraintName = p.Name();
-                else if ((word == "PRIMARY" && p.Accept("KEY") || word == "UNIQUE") && constraints != null)
-                {
-                    bool primary = word == "PRIMARY";
-                    column.Nullable &= !primary;
-                    constraints.Add(new Constraint
-                    {
-                        Name = constraintName ?? (primary ? "PK_" : "UQ_") + table.Name,
-                        ConstraintKind = primary ? ConstraintKind.PrimaryKey : ConstraintKind.Unique,
-                        Columns = { column.Name }
-                    });
-                }
-                else if (word != "CLUSTERED" && word != "NONCLUSTERED")
+                else
                     throw new SqlError(102, "Incorrect syntax near '{0}'.", word);
             }
             return column;
         }
 
-        /// <summary>[CONSTRAINT n] PRIMARY KEY [CLUSTERED] (cols) | UNIQUE (cols) | FOREIGN KEY (cols) REFERENCES t (cols)</summary>
-        private static Constraint ConstraintDefinition(Parser p, Table table)
+        /// <summary>CONSTRAINT n PRIMARY KEY (cols) | UNIQUE (cols) | FOREIGN KEY (cols) REFERENCES t (cols)</summary>
+        private static Constraint ConstraintDefinition(Parser p)
         {
-            Constraint constraint = new Constraint();
-            constraint.Name = p.Accept("CONSTRAINT") ? p.Name() : null;
+            p.Expect("CONSTRAINT");
+            Constraint constraint = new Constraint { Name = p.Name() };
             string word = p.Next().Upper;
             if (word == "PRIMARY" || word == "FOREIGN")
                 p.Expect("KEY");
-            p.Accept("CLUSTERED");
-            p.Accept("NONCLUSTERED");
             constraint.Columns = p.NameList();
             if (word == "FOREIGN")
             {
@@ -337,7 +305,6 @@ namespace SqlServerStandIn
             }
             else
                 constraint.ConstraintKind = word == "PRIMARY" ? ConstraintKind.PrimaryKey : ConstraintKind.Unique;
-            constraint.Name = constraint.Name ?? (word == "PRIMARY" ? "PK_" : word == "UNIQUE" ? "UQ_" : "FK_") + table.Name;
             return constraint;
         }
 
@@ -354,22 +321,17 @@ namespace SqlServerStandIn
         }
 
         /// <summary>SELECT columns FROM sys.view: a catalog view computed from the database.</summary>
-        private Result Select(Parser p, Database db)
+        private static Result Select(Parser p, Database db)
         {
             List<string> columns = new List<string> { p.Name() };
             while (p.Accept(","))
                 columns.Add(p.Name());
             p.Expect("FROM");
-            string[] view = p.QualifiedName();
-            List<Dictionary<string, object>> rows = Same(view[0], "sys") ? this.Catalog(db, view[1].ToLowerInvariant()) : null;
-            if (rows == null)
-                throw new SqlError(208, "Invalid object name '{0}.{1}'.", view[0], view[1]);
-            foreach (string column in columns.Where(c => rows.Count > 0 && !rows[0].ContainsKey(c)))
-                throw new SqlError(207, "Invalid column name '{0}'.", column);
+            List<Dictionary<string, object>> rows = Catalog(db, p.QualifiedName()[1].ToLowerInvariant());
             return new Result { Columns = columns.ToArray(), Rows = rows.Select(r => columns.Select(c => r[c]).ToArray()).ToList(), Count = rows.Count };
         }
 
-        private List<Dictionary<string, object>> Catalog(Database db, string view)
+        private static List<Dictionary<string, object>> Catalog(Database db, string view)
         {
             List<Dictionary<string, object>> rows = new List<Dictionary<string, object>>();
             Func<object[], Dictionary<string, object>> row = pairs =>
@@ -389,10 +351,6 @@ namespace SqlServerStandIn
             List<Constraint> keys = objects.OfType<Constraint>().Where(c => c.ConstraintKind != ConstraintKind.ForeignKey).ToList();
             switch (view)
             {
-                case "databases":
-                    foreach (Database database in this.databases.Values)
-                        row(new object[] { "name", database.Name, "database_id", 1 + this.databases.Values.ToList().IndexOf(database) });
-                    break;
                 case "schemas":
                     foreach (string schema in schemas)
                         row(new object[] { "schema_id", schemaId(schema), "name", schema });
@@ -453,8 +411,6 @@ namespace SqlServerStandIn
                     foreach (SchemaObject o in objects.Where(o => o.Definition != null))
                         row(new object[] { "object_id", objectId(o), "definition", o.Definition });
                     break;
-                default:
-                    return null;
             }
             return rows;
         }

@@ -33,7 +33,6 @@ namespace SqlServerStandIn
                     case 0x12: this.Send(PreLoginAnswer()); break;
                     case 0x10: if (!this.Login(message)) return; break;
                     case 0x01: this.Batch(message); break;
-                    case 0x06: this.Send(Done(0x20, 0, 0)); break;
                     default: return;
                 }
             }
@@ -153,8 +152,6 @@ namespace SqlServerStandIn
                 {
                     if (result.Columns != null)
                         Write(answer, ResultSet(result));
-                    else if (result.Database != null)
-                        Write(answer, EnvChange(1, BVarChar(result.Database), BVarChar(result.Database)));
                     // Every DONE but the batch's last says more follows (0x01); 0x10: the count is valid.
                     int status = (result.Count >= 0 ? 0x10 : 0) | (result == results.Last() ? 0 : 0x01);
                     Write(answer, Done((ushort)status, result.Columns != null ? (ushort)0xC1 : (ushort)0, Math.Max(result.Count, 0)));
@@ -164,8 +161,6 @@ namespace SqlServerStandIn
             {
                 Write(answer, Error(e.Number, 16, e.Message), Done(0x02, 0, 0));
             }
-            if (answer.Length == 0)
-                Write(answer, Done(0, 0, 0));
             this.Send(answer.ToArray());
         }
 
