@@ -133,7 +133,7 @@ namespace ShortcutHelp
 					shortcut.TargetPath = fileName;
 					shortcut.Arguments = " /helpcol ms-help://GarteToware.SqlSchemaSync.Help";
 					shortcut.Description = "Run help SQL Schema Sync API";
-					shortcut.WorkingDirectory = arg;
+					shortcut.WorkingDirectory = patch;
 					shortcut.IconLocation = Path.Combine(patchIcons, @"Images\Help.Ico");
 					shortcut.Save();
 				}
