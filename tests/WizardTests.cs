@@ -248,14 +248,17 @@ namespace Tests
                 w.Click("Next >");
                 w.WaitFor("Selecting source database");
                 w.Check("Linq To Sql Model");
-                w.Choose(Path.GetFileName(notAssembly));
-                w.Pump(500);
-                Assert.Contains("Error: DLL or an executable program is invalid", w.Messages);
                 w.Choose("Tests.dll");
                 ListBox types = WizardDriver.All<ListBox>(w.Step).Single();
                 Assert.Equal(new object[] { "ShopContext" }, types.Items.Cast<object>());
-                types.SelectedIndex = -1;
-                types.SelectedIndex = 0;
+                // An assembly without contexts leaves none picked.
+                w.Choose(Path.GetFileName(notAssembly));
+                w.Pump(500);
+                Assert.Contains("Error: DLL or an executable program is invalid", w.Messages);
+                w.Click("Next >");
+                w.Pump(300);
+                Assert.Equal("Selecting source database", w.Title);
+                w.Choose("Tests.dll");
                 w.Click("Next >");
                 w.WaitFor("Selecting target database");
                 Assert.EndsWith("Tests.LinqModel.ShopContext", WizardControl.WizardContext.GetOperationDescription(true, false).Trim());

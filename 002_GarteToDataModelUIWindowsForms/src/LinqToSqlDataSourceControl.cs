@@ -62,7 +62,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 		}
 
 		/// <summary>
-		/// Only a selection in typesListBox sets this, so it keeps the last context picked.
+		/// Only a selection in typesListBox sets this: the context on the selected line, or none.
 		/// </summary>
 		public AddressContext SelectedDataContext
 		  {
@@ -108,6 +108,8 @@ namespace GarteTo.DataModel.UI.Windows.Forms
     private void typesListBox_SelectedIndexChanged(object sender, EventArgs e)
     {
 
+		// The placeholder line, or no line, leaves no context picked.
+		this.selectedDataContext = null;
 		if (lnq == null || typesListBox.SelectedIndex < 0)
 			return;
 		  // List items were added in ListContexts order, so the index maps straight across. The
