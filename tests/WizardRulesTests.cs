@@ -33,10 +33,10 @@ namespace Tests
             foreach (string path in new[] { "a", "b", "B", "c" })
                 list.Add(new AddressPath(path, true));
 
-            Assert.Equal(new[] { "Dummy", "c", "B", "a" }, list.Select(p => p.ToString()));
-            Assert.Equal(3, list.Count);
+            Assert.Equal(new[] { "Dummy", "c", "B" }, list.Select(p => p.ToString()));
+            Assert.Equal(2, list.Count);
             list.Add(new AddressPath("d", true));
-            Assert.Equal(new[] { "d", "c", "B" }, list.GetStringArray());
+            Assert.Equal(new[] { "d", "c" }, list.GetStringArray());
         }
 
         [Fact]
@@ -52,6 +52,10 @@ namespace Tests
             Assert.DoesNotContain("User ID=u", windows.ToString());
             Assert.Equal("Server: srv. Database: (Default database).", windows.Text);
             Assert.Equal(new AddressConnection("data source=SRV;integrated security=true;user id=u"), windows);
+            Assert.Single(new System.Collections.Generic.HashSet<AddressConnection> { windows, new AddressConnection("Data Source=srv;Integrated Security=True;User ID=u") });
+
+            windows.Text = "Data Source=other;Initial Catalog=Db;Integrated Security=True";
+            Assert.Equal("Server: other. Database: Db.", windows.Text);
         }
 
         [Fact]

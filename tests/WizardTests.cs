@@ -1,4 +1,5 @@
 using System.IO;
+using System.Reflection;
 using System.Linq;
 using System.Windows.Forms;
 using GarteTo.DataModel.MsSql;
@@ -52,6 +53,7 @@ namespace Tests
             string targetFile = Path.GetFileName(WriteSnapshot(target, ".xml"));
             string missing = WriteSnapshot(target, ".xml");
             File.Delete(missing);
+            string empty = Path.GetFileName(WriteSnapshot(new Database { Name = "Empty" }, ".xml"));
 
             WizardDriver.Run(w =>
             {
@@ -72,21 +74,40 @@ namespace Tests
 
                 DataGridView grid = WizardDriver.All<DataGridView>(w.Step).Single();
                 string[] rows = grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["ObjectName"].Value + "|" + r.Cells["StatusText"].Value).ToArray();
-                Assert.Equal(new[] { "Database|Different", "Tables (3 objects)|Different", "Orders|New", "Customers|Identical", "Gone|Delettee",
+                Assert.Equal(new[] { "Database|Different", "Tables (3 objects)|Different", "Orders|New", "Customers|Identical", "Gone|Delete",
                     "Constraints (1 objects)|Identical", "PK_Orders|Identical", "Views (1 objects)|Identical", "V|Identical" }, rows);
                 Assert.Contains("New objects: 1.", WizardDriver.All<StatusStrip>(w.Step).Single().Items.Cast<ToolStripItem>().Select(i => i.Text));
 
                 grid.CurrentCell = grid.Rows[2].Cells["ObjectName"];
                 Assert.StartsWith("CREATE TABLE [dbo].[Orders]", WizardDriver.All<QWhale.Editor.SyntaxEdit>(w.Step).Single().Text);
+                // A click on a row's name leaves its check; one on its check box clears it.
+                MethodInfo click = typeof(DataGridView).GetMethod("OnCellContentClick", BindingFlags.Instance | BindingFlags.NonPublic);
+                click.Invoke(grid, new object[] { new DataGridViewCellEventArgs(grid.Columns["ObjectName"].Index, 4) });
+                Assert.Equal(true, grid.Rows[4].Cells["Checked"].Value);
+                click.Invoke(grid, new object[] { new DataGridViewCellEventArgs(grid.Columns["Checked"].Index, 4) });
+                Assert.Equal(false, grid.Rows[4].Cells["Checked"].Value);
 
                 w.Click("Next >");
                 w.WaitFor("Synchronization scripts");
                 string script = WizardDriver.All<QWhale.Editor.SyntaxEdit>(w.Step).Single().Text;
-                Assert.Contains("DROP TABLE [dbo].[Gone]", script);
+                Assert.DoesNotContain("DROP TABLE [dbo].[Gone]", script);
                 Assert.Contains("CREATE TABLE [dbo].[Orders]", script);
                 w.Click("Next >");
                 w.WaitFor("Finish");
                 Assert.StartsWith("Comparing two databases.", WizardDriver.All<Label>(w.Step).Single().Text);
+
+                // Two empty databases: the grid holds the database row alone, and a filter still works.
+                w.Click("Restart");
+                w.WaitFor("Selecting action");
+                w.Click("Next >");
+                w.WaitFor("Selecting source database");
+                w.ChooseSnapshot(empty);
+                w.WaitFor("Selecting target database");
+                w.ChooseSnapshot(empty);
+                w.WaitFor("Databases comparison");
+                ToolStripButton filter = WizardDriver.All<ToolStrip>(w.Step).First(s => !(s is StatusStrip)).Items.OfType<ToolStripButton>().First();
+                filter.PerformClick();
+                Assert.False(filter.Checked);
             });
         }
 
@@ -268,7 +289,7 @@ namespace Tests
                 string[] rows = grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["ObjectName"].Value + "|" + r.Cells["StatusText"].Value).ToArray();
                 Assert.Equal(new[] { "Database|Different", "Tables (2 objects)|Identical", "Customers|Identical", "Orders|Identical",
                     "Schemas (1 objects)|Identical", "Sales|Identical", "Constraints (3 objects)|Identical", "PK_Customers|Identical", "PK_Orders|Identical",
-                    "FK_Orders_Customers|Identical", "Stored procedures (1 objects)|Different", "GetCustomer|Delettee", "Views (1 objects)|Different", "BigOrders|Delettee" }, rows);
+                    "FK_Orders_Customers|Identical", "Stored procedures (1 objects)|Different", "GetCustomer|Delete", "Views (1 objects)|Different", "BigOrders|Delete" }, rows);
             });
         }
     }

@@ -175,6 +175,13 @@ namespace GarteTo.DataModel.UI.Windows.Forms
                     text.Append(builder.IntegratedSecurity ? "" : String.Format(" {0}: {1}.", Language.CurrentLanguage.GetString(Common, "user", "User"), builder.UserID));
                 return text.ToString();
             }
+            set
+            {
+                // The builder is parsed again, so the display text and ToString follow the new string.
+                base.Text = value;
+                this.builder = InitializeBuilder(this.sourceString, false);
+                isDummyElement = this.builder == null;
+            }
         }
 
 
@@ -277,8 +284,8 @@ namespace GarteTo.DataModel.UI.Windows.Forms
         public override int GetHashCode()
         {
             // 397 is an odd multiplier that spreads the base hash before it is combined with the
-            // builder hash.
-            return base.GetHashCode() * 397 ^ (this.builder != null ? this.builder.GetHashCode() : 0);
+            // hash of the builder's string, so equal entries hash alike.
+            return base.GetHashCode() * 397 ^ (this.builder != null ? this.builder.ConnectionString.ToLower().GetHashCode() : 0);
         }
         #endregion public methods
     }

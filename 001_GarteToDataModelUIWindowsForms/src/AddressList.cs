@@ -69,8 +69,8 @@ namespace GarteTo.DataModel.UI.Windows.Forms
             if (txt != "Dummy")
             {
                 // Trimming happens before the insert, so the entry being added is never the one
-                // dropped.
-                if (maxCount > 0 && Count >= maxCount)
+                // dropped; a repeated address takes its own place instead.
+                if (maxCount > 0 && base.Count >= maxCount && !this.Contains(item))
                 {
                     RemoveAt(base.Count - 1);
                 }

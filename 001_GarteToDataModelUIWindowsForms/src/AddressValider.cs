@@ -403,8 +403,10 @@ namespace GarteTo.DataModel.UI.Windows.Forms
                 MessageBox.Show(message, Language.CurrentLanguage.GetString("DataModel.UI.Windows.Forms.Common", "error", "Error"),
                                 MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
-            catch
+            catch (Exception e)
             {
+                MessageBox.Show(string.Format("{0}{1}{2}", e.Message, Environment.NewLine, pathString), Language.CurrentLanguage.GetString("DataModel.UI.Windows.Forms.Common", "error", "Error"),
+                                MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
     }

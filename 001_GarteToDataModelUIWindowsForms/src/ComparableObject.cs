@@ -212,7 +212,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms {
 					// The fallback text "New" shows when no translation exists for the key.
 					return Language.CurrentLanguage.GetString("DataModel.UI.Windows.Forms.ComparableObject","sourceOnly", "New");
                 case ObjectStatus.TargetOnly:
-					return Language.CurrentLanguage.GetString("DataModel.UI.Windows.Forms.ComparableObject", "targetOnly", "Delettee");
+					return Language.CurrentLanguage.GetString("DataModel.UI.Windows.Forms.ComparableObject", "targetOnly", "Delete");
                 case ObjectStatus.None:
                     // None gives empty text, not an exception, so group rows bind without error.
                     return string.Empty;

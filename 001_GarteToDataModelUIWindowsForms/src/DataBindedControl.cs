@@ -195,7 +195,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 				type =  "addressConnection";
 
 			string addr = 
-                GarteTo.DataModel.Localization.Language.CurrentLanguage.GetString(DataBindedControl.SectionCommon, type, "Are you sure you want to remove \n{0}\n from the list?");
+                GarteTo.DataModel.Localization.Language.CurrentLanguage.GetString(DataBindedControl.SectionCommon, type, string.Empty);
                     
             string text		=			
                 string.Format(

@@ -86,7 +86,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
         /// </summary>
         private void objectsDataGridView_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
-            if (e.RowIndex < 0)
+            if (e.RowIndex < 0 || e.ColumnIndex != objectsDataGridView.Columns["Checked"].Index)
                 return;
 
             ComparableObject current = (ComparableObject)objectsBinding[e.RowIndex];
@@ -175,7 +175,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
                 return;
 
             ComparableObject current = (ComparableObject)objectsBinding.Current;
-            if (!current.IsGroup && !current.Enabled)
+            if (!current.IsGroup || !current.Enabled)
                 return;
 
             this.ExpandGroup(current);
@@ -259,20 +259,20 @@ namespace GarteTo.DataModel.UI.Windows.Forms
             // Walks up from the selected row to the nearest group row; row 0 is never returned, so
             // the database row gives -1.
             int firstIndex = this.FindGroup(objectsDataGridView.SelectedRows[0].Index);
-            if (firstIndex != -1)
+            if (firstIndex != -1 && !((ComparableObject)objectsBinding[firstIndex]).IsExpanded)
             {
                 ExpandGroup((ComparableObject)objectsBinding[firstIndex]);
             }
         }
 
         /// <summary>
-        /// Expand and collapse both call ExpandGroup, which toggles, so each item flips the group's
-        /// state.
+        /// Expand and collapse both call ExpandGroup, which toggles, so each item acts only when the
+        /// group is in the other state.
         /// </summary>
         private void collapseGroupMenuItem_Click(object sender, EventArgs e)
         {
             int firstIndex = this.FindGroup(objectsDataGridView.SelectedRows[0].Index);
-            if (firstIndex != -1)
+            if (firstIndex != -1 && ((ComparableObject)objectsBinding[firstIndex]).IsExpanded)
             {
                 ExpandGroup((ComparableObject)objectsBinding[firstIndex]);
             }
@@ -410,7 +410,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
         private void LoadComparableObjects()
         {
             // A compare failure shows the message and sends the wizard to the finish step as
-            // failed; dbSynchronizer then keeps its last value, which is null on the first run.
+            // failed, and leaves no synchronizer, so the list is not rebuilt.
             DatabaseSync obj = DatabaseSyncFactory.NewDatabaseSync();
             obj.Options = WizardControl.WizardContext.SyncOptions;
             try
@@ -419,6 +419,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
             }
             catch (Exception e)
             {
+                dbSynchronizer = null;
                 System.Windows.Forms.MessageBox.Show(
                     System.Windows.Forms.Application.OpenForms[0],
                     e.Message,
@@ -877,7 +878,8 @@ namespace GarteTo.DataModel.UI.Windows.Forms
                     previous = current2;
             }
             // The last group is disabled when none of its members passed the filter.
-            current.Enabled = current != previous;
+            if (current != null)
+                current.Enabled = current != previous;
             this.objectsDataGridView.ResumeLayout();
             this.objectsDataGridView.Refresh();
             // Syncs buttons and menu items so both show the same filter whichever one was clicked.
