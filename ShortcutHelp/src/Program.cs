@@ -10,15 +10,14 @@ namespace ShortcutHelp
         {
 			// "r" as the first argument removes the shortcut; anything else creates it and
 			// requires a second argument.
-			bool b = arg[0] =="r";
-            ShortcutHelp shortcutH = new ShortcutHelp();
-			if (b)
+            ShortcutHelp shortcutHelp = new ShortcutHelp();
+			if (arg[0] == "r")
 			{
-				shortcutH.RemoveShortcut();
+				shortcutHelp.RemoveShortcut();
 			}
 			else
 			{
-				shortcutH.CreateShortcut(arg[1]);
+				shortcutHelp.CreateShortcut(arg[1]);
 			}
 		}
     }

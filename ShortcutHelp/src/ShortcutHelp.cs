@@ -26,7 +26,7 @@ namespace ShortcutHelp
         /// Reads the programs folder path from the Shell Folders registry key; a missing key makes
         /// subKey null and the call throws.
         /// </summary>
-        private string DirectoryPatch(User user)
+        private string DirectoryPath(User user)
         {
             const string subKeyPath =
                 @"SOFTWARE\Microsoft\Windows\CurrentVersion\explorer\Shell Folders";
@@ -59,19 +59,16 @@ namespace ShortcutHelp
         /// True only when the product's Start-menu folder already exists under the per-user
         /// programs folder.
         /// </summary>
-        private bool IsCurentUser()
+        private bool IsCurrentUser()
         {
-            string patch = DirectoryPatch(User.CurentUser);
-            string adn = patch + AlvoliaFolder + MyFolder;
-            bool isDirectory = Directory.Exists(adn);
-            return isDirectory;
+            return Directory.Exists(DirectoryPath(User.CurentUser) + AlvoliaFolder + MyFolder);
         }
 
         /// <summary>
         /// Prefers the MSDN 9.0 help viewer and falls back to 8.0 when the 9.0 key or its
         /// InstallDir is absent or empty.
         /// </summary>
-        private string GetDExplorerPatch()
+        private string GetDExplorerPath()
         {
             using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\MSDN\9.0", true))
             {
@@ -103,38 +100,36 @@ namespace ShortcutHelp
 		}
 
 		/// <summary>
-		/// patchIcons is the folder holding Images\Help.Ico for the shortcut icon.
+		/// iconsFolder is the folder holding Images\Help.Ico for the shortcut icon.
 		/// </summary>
-		internal void CreateShortcut(string patchIcons)
+		internal void CreateShortcut(string iconsFolder)
         {
             try
             {
             	// The shortcut is written into the product folder, which Save does not create if
             	// it is absent.
-            	string patch;
-                bool isCurentUser = IsCurentUser();
-                if (isCurentUser)
+            	string path;
+                if (IsCurrentUser())
                 {
-                    patch = DirectoryPatch(User.CurentUser) + AlvoliaFolder + MyFolder;                    
+                    path = DirectoryPath(User.CurentUser) + AlvoliaFolder + MyFolder;                    
                 }
                 else
                 {
-                    patch = DirectoryPatch(User.AllUser) + AlvoliaFolder + MyFolder;
+                    path = DirectoryPath(User.AllUser) + AlvoliaFolder + MyFolder;
                 }
-                string fileName = GetDExplorerPatch();
+                string fileName = GetDExplorerPath();
 				if (File.Exists(fileName))
                 {
 					WshShellClass wsh = new WshShellClass();
 					IWshShortcut shortcut;
 
-                    string arg = patch + DocLnk;
                     shortcut =
-						(IWshShortcut)wsh.CreateShortcut(arg);
+						(IWshShortcut)wsh.CreateShortcut(path + DocLnk);
 					shortcut.TargetPath = fileName;
 					shortcut.Arguments = " /helpcol ms-help://GarteToware.SqlSchemaSync.Help";
 					shortcut.Description = "Run help SQL Schema Sync API";
-					shortcut.WorkingDirectory = patch;
-					shortcut.IconLocation = Path.Combine(patchIcons, @"Images\Help.Ico");
+					shortcut.WorkingDirectory = path;
+					shortcut.IconLocation = Path.Combine(iconsFolder, @"Images\Help.Ico");
 					shortcut.Save();
 				}
 			    else
@@ -152,24 +147,21 @@ namespace ShortcutHelp
 
 		internal void RemoveShortcut()
 		{
-			string patch;
+			string path;
 
-			bool isCurentUser = IsCurentUser();
-			if (isCurentUser)
+			if (IsCurrentUser())
 			{
-				patch = DirectoryPatch(User.CurentUser) + AlvoliaFolder;
+				path = DirectoryPath(User.CurentUser) + AlvoliaFolder;
 			}
 			else
 			{
-				patch = DirectoryPatch(User.AllUser) + AlvoliaFolder;
+				path = DirectoryPath(User.AllUser) + AlvoliaFolder;
 			}
-			// This path must match the one built from MyFolder and DocLnk in CreateShortcut.
-			bool exist = File.Exists(patch + @"\SQL Schema Sync API\Documentation.lnk");
-			if (exist)
+			if (File.Exists(path + MyFolder + DocLnk))
 			{
 				try
 				{
-					File.Delete(patch + @"\SQL Schema Sync API\Documentation.lnk");
+					File.Delete(path + MyFolder + DocLnk);
 				}
 				catch( Exception e)
 				{
