@@ -75,7 +75,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
       // Syncs the binding position with the combo before Current is read. A null Current is
       // treated like a dummy entry.
       this.bindingSource.Position = comboBoxAssembly.SelectedIndex;
-      this.PopulateListBoxByTypes(this.typesListBox, bindingSource.Current == null ? true : ((AddressAssembly) bindingSource.Current).IsDammy);
+      this.PopulateListBoxByTypes(this.typesListBox, bindingSource.Current == null ? true : ((AddressAssembly) bindingSource.Current).IsDummy);
     }
 
     private void browseButton_Click(object sender, EventArgs e)
@@ -93,7 +93,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 
       // A dummy entry stands for "browse": it opens the file dialog instead of listing types, and
       // deleting it is not allowed.
-      if (this.bindingSource.Current != null && ((AddressAssembly)bindingSource.Current).IsDammy)
+      if (this.bindingSource.Current != null && ((AddressAssembly)bindingSource.Current).IsDummy)
       {
         deleteButton.Enabled = false;
         this.OpenFileDialog();

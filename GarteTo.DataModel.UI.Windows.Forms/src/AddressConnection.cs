@@ -51,7 +51,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
             : base(connectionString)
         {
             // A builder that fails to parse the string turns the entry into a dummy, so later
-            // members test IsDammy before touching the builder.
+            // members test IsDummy before touching the builder.
             if (!isDummyElement)
             {
                 this.builder = InitializeBuilder(this.sourceString, false);
@@ -166,12 +166,12 @@ namespace GarteTo.DataModel.UI.Windows.Forms
             {
                 // The builder is used only on the non-dummy branch, because dummy entries may have
                 // no builder.
-                StringBuilder text = IsDammy 
-                    ? new StringBuilder(AddressDatabase.GetDammyText()) 
+                StringBuilder text = IsDummy 
+                    ? new StringBuilder(AddressDatabase.GetDummyText()) 
                     : new StringBuilder(String.Format("{0}: {1}. {2}: {3}.",
                                 (Language.CurrentLanguage.GetString(Common, "server", "Server")), (builder.DataSource != String.Empty ? builder.DataSource : GetLocalServer()),
                                 (Language.CurrentLanguage.GetString(Common, "database", "Database")), (builder.InitialCatalog != String.Empty ? builder.InitialCatalog : GetDefaultDatabase())));
-                if (!IsDammy)
+                if (!IsDummy)
                     text.Append(builder.IntegratedSecurity ? "" : String.Format(" {0}: {1}.", Language.CurrentLanguage.GetString(Common, "user", "User"), builder.UserID));
                 return text.ToString();
             }
@@ -261,7 +261,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
         public override string ToString()
         {
 			string connectionString = this.sourceString;
-			if(!IsDammy)
+			if(!IsDummy)
 			{
 				// Rebuilt in storage form, so ToString never includes the password.
 				SqlConnectionStringBuilder builder = InitializeBuilder(this.builder.ConnectionString, true);

@@ -35,12 +35,12 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 		}
 
 		/// <summary>
-		/// Gets a value indicating whether this instance is dammy.
+		/// Gets a value indicating whether this instance is dummy.
 		/// </summary>
 		/// <value>
-		///     <c>true</c> if this instance is dammy; otherwise, <c>false</c>.
+		///     <c>true</c> if this instance is dummy; otherwise, <c>false</c>.
 		/// </value>
-		internal bool IsDammy
+		internal bool IsDummy
 		{
 			get { return this.isDummyElement; }
 		}
@@ -121,11 +121,6 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 				return true;
 			}
 
-			if (object.ReferenceEquals(this, other))
-			{
-				return true;
-			}
-
 			return other.sourceString.ToLower() == this.sourceString.ToLower();
 		}
 
@@ -175,7 +170,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 			get
 			{
 				// The dummy shows the localized text instead of its stored address.
-				return IsDammy ? GetDammyText() : this.sourceString;
+				return IsDummy ? GetDummyText() : this.sourceString;
 			}
 			set
 			{
@@ -236,11 +231,11 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 		}
 
 		/// <summary>
-		/// Gets the text for the dammy element.
+		/// Gets the text for the dummy element.
 		/// </summary>
-		/// <remarks>Text for the dammy element is the localized string, "(New...)" by default.</remarks>
+		/// <remarks>Text for the dummy element is the localized string, "(New...)" by default.</remarks>
 		/// <returns>The text for the dummy element.</returns>
-		internal static string GetDammyText()
+		internal static string GetDummyText()
 		{
 			return Language.CurrentLanguage.GetString("DataModel.UI.Windows.Forms.ConnectToDbControl","new","(New...)");
 		}

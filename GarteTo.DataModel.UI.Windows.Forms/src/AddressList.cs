@@ -12,16 +12,16 @@ namespace GarteTo.DataModel.UI.Windows.Forms
         /// <summary>Индекс в списке адресов, с которого начинать запись.</summary>
         protected int indexFirst;
         /// <summary>Следует ли использовать первый элемент списка для оформления списка.</summary>
-        protected bool needDammy;
+        protected bool needDummy;
 
         /// <summary>Создает новый экземпляр класса <see cref="AddressList`1"/>.</summary>
         /// <param name="capacity">Выделенное кол-во элементов.</param>
-        /// <param name="needDammyElement">Следует ли использовать первый элемент списка для оформления списка.</param>
-        public AddressList(int capacity, bool needDammyElement)
+        /// <param name="needDummyElement">Следует ли использовать первый элемент списка для оформления списка.</param>
+        public AddressList(int capacity, bool needDummyElement)
             : base()
         {
-            this.needDammy = needDammyElement;
-            indexFirst = needDammy ? 1 : 0;
+            this.needDummy = needDummyElement;
+            indexFirst = needDummy ? 1 : 0;
             // The cap counts the reserved placeholder slot, so capacity 10 with a placeholder
             // gives 11. A negative capacity gives -1, and so does zero without a placeholder in
             // effect, because the cap check below only runs when maxCount is above zero.
@@ -29,9 +29,9 @@ namespace GarteTo.DataModel.UI.Windows.Forms
         }
 
         /// <summary>Следует ли использовать первый элемент списка для оформления списка.</summary>
-        internal bool NeedDammy
+        internal bool NeedDummy
         {
-            get { return needDammy; }
+            get { return needDummy; }
         }
 
         /// <summary>Кол-во элементов в списке.</summary>
@@ -66,7 +66,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
                 return;
             }
 
-            if (txt != "Dummy")
+            if (txt != AddressDatabase.Dummy)
             {
                 // Trimming happens before the insert, so the entry being added is never the one
                 // dropped; a repeated address takes its own place instead.
@@ -96,7 +96,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
             }
 
             // Only one placeholder is accepted, and only when the list was built to reserve one.
-            if (!needDammy || this.Contains(item))
+            if (!needDummy || this.Contains(item))
             {
                 return;
             }
@@ -111,7 +111,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
             }
             // Clearing the flag blocks any later placeholder, while indexFirst keeps the reserved
             // slot at 1.
-            needDammy = false;
+            needDummy = false;
         }
 
         /// <summary>Получает строковый массив элементов списка.</summary>
@@ -120,7 +120,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
         {
             List<string> strs = this.ConvertAll(ConvertToString);
             // Only the first match is removed, and the list holds at most one placeholder.
-            strs.Remove("Dummy");
+            strs.Remove(AddressDatabase.Dummy);
             return strs.ToArray();
         }
 

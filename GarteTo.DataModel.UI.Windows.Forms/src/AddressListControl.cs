@@ -55,7 +55,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 		/// </summary>
 		protected bool IsValidCurrent(string section, string key, string text)
 		{
-			if (this.Current == null || this.Current.IsDammy)
+			if (this.Current == null || this.Current.IsDummy)
 			{
 				MessageBox.Show(Language.CurrentLanguage.GetString(section, key, text),
 					Language.CurrentLanguage.GetString(SectionCommon, "exclamation", "Exclamation"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -69,7 +69,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 		{
 			this.bindingSource.Position = this.comboBox.SelectedIndex;
 			this.chosen = (AddressDatabase)this.bindingSource.Current;
-			if (this.Current.IsDammy)
+			if (this.Current.IsDummy)
 			{
 				this.editButton_Click(sender, e);
 			}

@@ -27,7 +27,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 		/// </summary>
 		protected override void Edit()
 		{
-			using (AddConnectionForm form = new AddConnectionForm(this.ConnectionString == null || this.ConnectionString.IsDammy ? new AddressConnection() : this.ConnectionString))
+			using (AddConnectionForm form = new AddConnectionForm(this.ConnectionString == null || this.ConnectionString.IsDummy ? new AddressConnection() : this.ConnectionString))
 			{
 				if (form.ShowDialog(this.FindForm()) == DialogResult.OK)
 				{

@@ -107,7 +107,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
         private static string GetPathInitialDirectory(TypeFile tp, BindingSource bs)
         {
             string path = string.Empty;
-            if (bs.Current != null && !((AddressDatabase)bs.Current).IsDammy)
+            if (bs.Current != null && !((AddressDatabase)bs.Current).IsDummy)
                 switch (tp)
                 {
                     case TypeFile.Snapshot: 
@@ -209,7 +209,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
  
         protected void RemoveElement()
         {
-                        if(bindingSource.Current == null||((AddressDatabase)bindingSource.Current).IsDammy)
+                        if(bindingSource.Current == null||((AddressDatabase)bindingSource.Current).IsDummy)
 				return;
 
 			DialogResult result = RemoveYesNo(bindingSource.Current);

@@ -184,8 +184,8 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 			{
 				// When the list asks for a placeholder, a "Dummy" entry is added on read, so
 				// reading this property can change the list.
-				if (this.lastAssemblies.NeedDammy)
-					this.lastAssemblies.Add(new AddressAssembly("Dummy", true));
+				if (this.lastAssemblies.NeedDummy)
+					this.lastAssemblies.Add(new AddressAssembly(AddressDatabase.Dummy, true));
 				
 				return this.lastAssemblies;
 			}
@@ -195,8 +195,8 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 		{
 			get
 			{
-				if (this.lastSnapshots.NeedDammy)
-					this.lastSnapshots.Add(new AddressPath("Dummy", true));
+				if (this.lastSnapshots.NeedDummy)
+					this.lastSnapshots.Add(new AddressPath(AddressDatabase.Dummy, true));
 
 				return this.lastSnapshots;
 			}
@@ -206,8 +206,8 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 		{
 			get
 			{
-				if (this.lastConnections.NeedDammy)
-					this.lastConnections.Add(new AddressConnection("Dummy"));
+				if (this.lastConnections.NeedDummy)
+					this.lastConnections.Add(new AddressConnection(AddressDatabase.Dummy));
 
 				return this.lastConnections;
 			}
