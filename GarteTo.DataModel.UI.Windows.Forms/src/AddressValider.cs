@@ -14,12 +14,12 @@ using GarteTo.DataModel.Localization;
 namespace GarteTo.DataModel.UI.Windows.Forms
 {
     /// <summary>
-    /// Base for checking a wizard address; b holds the outcome of the last check and, before any
-    /// check, whether the address was of the expected subtype.
+    /// Base for checking a wizard address; isValid holds the outcome of the last check and,
+    /// before any check, whether the address was of the expected subtype.
     /// </summary>
     abstract class AddressValider
     {
-        protected bool b;
+        protected bool isValid;
         protected string pathString;
         protected string errorString;
      
@@ -29,11 +29,11 @@ namespace GarteTo.DataModel.UI.Windows.Forms
         }
 
         /// <summary>
-        /// The base check just reports b, so an address of the wrong subtype is never valid.
+        /// The base check just reports isValid, so an address of the wrong subtype is never valid.
         /// </summary>
         internal virtual bool Validate()
         {
-            return b;
+            return isValid;
         }
     }
 
@@ -46,20 +46,20 @@ namespace GarteTo.DataModel.UI.Windows.Forms
         public ConnectionValider(AddressDatabase addressDB)
         {
             connection = addressDB as AddressConnection;
-            // A non-connection address leaves b false and Validate fails without prompting.
-            b = connection != null; 
+            // A non-connection address leaves isValid false and Validate fails without prompting.
+            isValid = connection != null; 
         }
 
         internal override bool Validate()
         {
-            if (!b)
+            if (!isValid)
             {
                 return false;
             }
 
             // проверим е смог ли пользователь ввести пароль
             // Если нет - попросим его его ввести
-            b = false;            
+            isValid = false;            
             // Repeats until a password is given or the dialog is cancelled; integrated security
             // never prompts.
             while (!connection.IntegratedSecurity && string.IsNullOrEmpty(connection.Password))
@@ -135,11 +135,11 @@ namespace GarteTo.DataModel.UI.Windows.Forms
                     }
 
                     // Valid only when the server was reached and its version is known.
-                    b = version != null && version != SqlVersionEnum.UnknownVersion;
+                    isValid = version != null && version != SqlVersionEnum.UnknownVersion;
                 }			
 			}
 		    
-            return b;
+            return isValid;
         }   
     }
 
@@ -160,7 +160,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
         internal PathValider(AddressDatabase addressDB)
         {
             path = addressDB as AddressPath;
-            b = this.path != null;
+            isValid = this.path != null;
 
             if (path == null)
             {
@@ -172,12 +172,12 @@ namespace GarteTo.DataModel.UI.Windows.Forms
         
         internal override bool Validate()
         {
-            if (!b)
+            if (!isValid)
             {
                 return false;
             }
 
-            b = false;
+            isValid = false;
             
             // The existence flag decides the mode; the path is not inspected again here.
             if (path.IsExistsFile)
@@ -189,7 +189,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
                 ValidateSavedPath();
             }
 
-            return b;
+            return isValid;
         }
 
         /// <summary>
@@ -253,8 +253,8 @@ namespace GarteTo.DataModel.UI.Windows.Forms
             }
 
             // An empty error string means the write succeeded.
-            b = errorString == string.Empty;
-            if (!b)
+            isValid = errorString == string.Empty;
+            if (!isValid)
             {
                 MessageBox.Show(errorString, Language.CurrentLanguage.GetString("DataModel.UI.Windows.Forms.Common", "exclamation", "Exclamation"),
                                 MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -294,7 +294,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 
             // errorString is reassigned on every path above, so an earlier failure cannot leak
             // into this result.
-            b = errorString == string.Empty;
+            isValid = errorString == string.Empty;
         }
     }
 
@@ -314,9 +314,9 @@ namespace GarteTo.DataModel.UI.Windows.Forms
         public AssemblyValider(AddressDatabase addressDB)
         {
             assembly = addressDB as AddressAssembly;
-            b = assembly != null;
+            isValid = assembly != null;
 
-            if (!b)
+            if (!isValid)
             {
                 return;
             }
@@ -334,22 +334,22 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 
         internal override bool Validate()
         {
-            if (!b)
+            if (!isValid)
             {
                 return false;
             }
 
             // Посмотрим - а вобще загружена ли возможно такая сборка?
-            b = false;
+            isValid = false;
             
-            foreach (Assembly ReflectAssembly in assemblies)
+            foreach (Assembly loadedAssembly in assemblies)
             {
                 try
                 {
                     // Подобная сборка есть! Кто ведал??
-                    if (ReflectAssembly.Location == pathString || ReflectAssembly.Location == Path.GetFullPath(pathString))
+                    if (loadedAssembly.Location == pathString || loadedAssembly.Location == Path.GetFullPath(pathString))
                     {
-                        assembly.Assembly = ReflectAssembly;
+                        assembly.Assembly = loadedAssembly;
                     }
                 }
                 catch
@@ -357,15 +357,15 @@ namespace GarteTo.DataModel.UI.Windows.Forms
                 }                
             }
 
-            b = assembly.Assembly != null;
+            isValid = assembly.Assembly != null;
             
             // Не оказалось загруженной сборки - загрузим ее сами
-            if (!b)
+            if (!isValid)
             {                
                 LoadAssembly();
             }
 
-            return b;
+            return isValid;
         }
 
         private void LoadAssembly()
@@ -374,26 +374,26 @@ namespace GarteTo.DataModel.UI.Windows.Forms
             {
                 // Reading the name opens the file without loading it, and it throws
                 // BadImageFormatException for a non-.NET file.
-                AssemblyName assemblyN = AssemblyName.GetAssemblyName(pathString);
+                AssemblyName assemblyName = AssemblyName.GetAssemblyName(pathString);
                 
-                foreach (Assembly ReflectAssembly in assemblies)
+                foreach (Assembly loadedAssembly in assemblies)
                 {
                     // An assembly with the same identity but another location is reused instead of
                     // being loaded a second time.
-                    if (ReflectAssembly.GetName().FullName == assemblyN.FullName)
+                    if (loadedAssembly.GetName().FullName == assemblyName.FullName)
                     {
-                        assembly.Assembly = ReflectAssembly;
+                        assembly.Assembly = loadedAssembly;
                         break;
                     }
                 }
 
                 // Не оказалось загруженной сборки - загрузим ее сами                
-                if (assembly.Assembly == null && assemblyN != null)
+                if (assembly.Assembly == null && assemblyName != null)
                 {
                     assembly.Assembly = Assembly.LoadFrom(pathString);
                 }
 
-                b = assembly.Assembly != null;
+                isValid = assembly.Assembly != null;
             }
             catch (BadImageFormatException)
             {
