@@ -25,7 +25,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 
 		#region Fields
 
-        const string DisplayMemberPropery = "Text";
+        const string DisplayMemberProperty = "Text";
 
         protected const string SectionCommon = "DataModel.UI.Windows.Forms.Common";
 
@@ -69,7 +69,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
             this.list = newBindingControl;
             startIndex = (int)this.bindingSource.DataSource.GetType().GetProperty("IndexFirst").GetValue(this.bindingSource.DataSource, null);
             newBindingControl.SuspendLayout();
-            newBindingControl.DisplayMember = DataBindedControl.DisplayMemberPropery;
+            newBindingControl.DisplayMember = DataBindedControl.DisplayMemberProperty;
             newBindingControl.DataSource = this.bindingSource;
             newBindingControl.ResumeLayout(false);
             this.VisibleChanged += new EventHandler(DataBindedControl_VisibleChanged);
@@ -178,8 +178,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
             }
             finally
             {
-                if (dlg != null)
-                    ((IDisposable)dlg).Dispose();
+                dlg.Dispose();
             }
         }
 		#endregion static methods

@@ -85,7 +85,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
             try
             {
                 Server server = new Server(serverName);
-                foreach (Microsoft.SqlServer.Management.Smo.Database database in (SmoCollectionBase)server.Databases)
+                foreach (Microsoft.SqlServer.Management.Smo.Database database in server.Databases)
                 {
                     // System databases are listed only when includeSystemDb is true.
                     if (!database.IsSystemObject || includeSystemDb)

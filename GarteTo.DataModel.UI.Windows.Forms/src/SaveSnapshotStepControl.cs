@@ -82,7 +82,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 		{
 			// Prefills only from predefined settings; otherwise the text the user typed is kept.
 			if (WizardControl.WizardContext.Mode == WizardMode.PredefinedSettings && 
-				(AddressDatabase)WizardControl.WizardContext.TargetFileName != null)
+				WizardControl.WizardContext.TargetFileName != null)
 			{
 				snapshotFileTextBox.Text = WizardControl.WizardContext.TargetFileName.ToString();
 			}

@@ -253,7 +253,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
             if (!WizardControl.WizardContext.DotNet35Installed) return;
             // It is never offered as a target for a Synchronize action.
             if (!selectSourceDb && WizardControl.WizardContext.Action == WizardAction.Synchronize) return;
-            AddressAssembly linqToSqlAssemblyResolver = new AddressAssembly("GarteTo.DataModel.UI.Windows.Forms.LinqToSql.dll", false);
+            AddressAssembly linqToSqlAssemblyResolver = new AddressAssembly(AddressAssembly.LinqToSqlSourceAssemblyFullName, false);
             if (!linqToSqlAssemblyResolver.IsValid()) return;
             Assembly linqToSqlAssembly = linqToSqlAssemblyResolver.Assembly;
             linqToSqlAssemblyResolver = null;
