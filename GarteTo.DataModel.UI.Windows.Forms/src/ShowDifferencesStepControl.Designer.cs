@@ -32,7 +32,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
             this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
             this.statusStrip = new System.Windows.Forms.StatusStrip();
             this.identicalLabel = new System.Windows.Forms.ToolStripStatusLabel();
-            this.differrentLabel = new System.Windows.Forms.ToolStripStatusLabel();
+            this.differentLabel = new System.Windows.Forms.ToolStripStatusLabel();
             this.sourceOnlyLabel = new System.Windows.Forms.ToolStripStatusLabel();
             this.targetOnlyLabel = new System.Windows.Forms.ToolStripStatusLabel();
             this.splitContainer1 = new System.Windows.Forms.SplitContainer();
@@ -44,7 +44,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
             this.identicalToolStripButton = new System.Windows.Forms.ToolStripButton();
             this.differentToolStripButton = new System.Windows.Forms.ToolStripButton();
             this.newToolStripButton = new System.Windows.Forms.ToolStripButton();
-            this.deletteToolStripButton = new System.Windows.Forms.ToolStripButton();
+            this.deleteToolStripButton = new System.Windows.Forms.ToolStripButton();
             this.tableLayoutPanel1.SuspendLayout();
             this.statusStrip.SuspendLayout();
             this.splitContainer1.Panel1.SuspendLayout();
@@ -75,7 +75,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
             // 
             this.statusStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.identicalLabel,
-            this.differrentLabel,
+            this.differentLabel,
             this.sourceOnlyLabel,
             this.targetOnlyLabel});
             this.statusStrip.Location = new System.Drawing.Point(0, 676);
@@ -91,11 +91,11 @@ namespace GarteTo.DataModel.UI.Windows.Forms
             this.identicalLabel.Size = new System.Drawing.Size(13, 17);
             this.identicalLabel.Text = "0";
             // 
-            // differrentLabel
+            // differentLabel
             // 
-            this.differrentLabel.Name = "differrentLabel";
-            this.differrentLabel.Size = new System.Drawing.Size(13, 17);
-            this.differrentLabel.Text = "0";
+            this.differentLabel.Name = "differentLabel";
+            this.differentLabel.Size = new System.Drawing.Size(13, 17);
+            this.differentLabel.Text = "0";
             // 
             // sourceOnlyLabel
             // 
@@ -183,7 +183,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
             this.identicalToolStripButton,
             this.differentToolStripButton,
             this.newToolStripButton,
-            this.deletteToolStripButton});
+            this.deleteToolStripButton});
             this.toolStrip.Location = new System.Drawing.Point(0, 0);
             this.toolStrip.Name = "toolStrip";
             this.toolStrip.RenderMode = System.Windows.Forms.ToolStripRenderMode.System;
@@ -224,16 +224,16 @@ namespace GarteTo.DataModel.UI.Windows.Forms
             this.newToolStripButton.Name = "newToolStripButton";
             this.newToolStripButton.Size = new System.Drawing.Size(23, 22);
             // 
-            // deletteToolStripButton
+            // deleteToolStripButton
             // 
-            this.deletteToolStripButton.Checked = true;
-            this.deletteToolStripButton.CheckOnClick = true;
-            this.deletteToolStripButton.CheckState = System.Windows.Forms.CheckState.Checked;
-            this.deletteToolStripButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.deletteToolStripButton.Image = global::GarteTo.DataModel.UI.Windows.Forms.Properties.Resources.TargetOnly;
-            this.deletteToolStripButton.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.deletteToolStripButton.Name = "deletteToolStripButton";
-            this.deletteToolStripButton.Size = new System.Drawing.Size(23, 22);
+            this.deleteToolStripButton.Checked = true;
+            this.deleteToolStripButton.CheckOnClick = true;
+            this.deleteToolStripButton.CheckState = System.Windows.Forms.CheckState.Checked;
+            this.deleteToolStripButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
+            this.deleteToolStripButton.Image = global::GarteTo.DataModel.UI.Windows.Forms.Properties.Resources.TargetOnly;
+            this.deleteToolStripButton.ImageTransparentColor = System.Drawing.Color.Magenta;
+            this.deleteToolStripButton.Name = "deleteToolStripButton";
+            this.deleteToolStripButton.Size = new System.Drawing.Size(23, 22);
             // 
             // ShowDifferencesStepControl
             // 
@@ -263,7 +263,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
         private System.Windows.Forms.ContextMenuStrip gridContextMenu;
         private System.Windows.Forms.StatusStrip statusStrip;
         private System.Windows.Forms.ToolStripStatusLabel identicalLabel;
-        private System.Windows.Forms.ToolStripStatusLabel differrentLabel;
+        private System.Windows.Forms.ToolStripStatusLabel differentLabel;
         private System.Windows.Forms.ToolStripStatusLabel sourceOnlyLabel;
         private System.Windows.Forms.ToolStripStatusLabel targetOnlyLabel;
         private System.Windows.Forms.SplitContainer splitContainer1;
@@ -273,6 +273,6 @@ namespace GarteTo.DataModel.UI.Windows.Forms
         private System.Windows.Forms.ToolStripButton identicalToolStripButton;
         private System.Windows.Forms.ToolStripButton differentToolStripButton;
         private System.Windows.Forms.ToolStripButton newToolStripButton;
-        private System.Windows.Forms.ToolStripButton deletteToolStripButton;
+        private System.Windows.Forms.ToolStripButton deleteToolStripButton;
     }
 }

@@ -94,7 +94,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 
             // Toggle first; every later step reads the new value of current.Checked.
             this.CheckInvalidate(current, !current.Checked, e);
-            bool firstEqText = true;
+            bool allAgree = true;
             // A group passes its state to every row that names it as a boss, and to its own
             // bosses, i.e. the database row.
             if (current.IsGroup)
@@ -119,8 +119,8 @@ namespace GarteTo.DataModel.UI.Windows.Forms
                 {
                     if (!current.IsMyBoss(obj) && current.IsInGroupWith(obj))
                     {
-                        firstEqText = (current.Checked == obj.Checked);
-                        if (!firstEqText)
+                        allAgree = (current.Checked == obj.Checked);
+                        if (!allAgree)
                             break;
                     }
                 }
@@ -129,22 +129,22 @@ namespace GarteTo.DataModel.UI.Windows.Forms
                 // the Tables group and the database row stay checked.
                 foreach (ComparableObject boss in current.MyBosses)
                 {
-                    CheckInvalidate(boss, firstEqText ? current.Checked : true, e);
+                    CheckInvalidate(boss, allAgree ? current.Checked : true, e);
                 }
             }
 
             // Row 0 is always the database row, inserted first by AddDatabaseScripts, and it is
             // rechecked against all rows after every toggle.
-            firstEqText = true;
+            allAgree = true;
             ComparableObject database = (ComparableObject)objectsBinding[0];
             foreach (ComparableObject obj in objectsBinding)
             {
-                firstEqText = database.Checked == obj.Checked;
-                if (!firstEqText)
+                allAgree = database.Checked == obj.Checked;
+                if (!allAgree)
                     break;
             }
             // The database row ends unchecked only when every row, including itself, is unchecked.
-            CheckInvalidate(database, firstEqText ? database.Checked : true, e);
+            CheckInvalidate(database, allAgree ? database.Checked : true, e);
 
             this.objectsDataGridView.ResumeLayout();
         }
@@ -411,11 +411,11 @@ namespace GarteTo.DataModel.UI.Windows.Forms
         {
             // A compare failure shows the message and sends the wizard to the finish step as
             // failed, and leaves no synchronizer, so the list is not rebuilt.
-            DatabaseSync obj = DatabaseSyncFactory.NewDatabaseSync();
-            obj.Options = WizardControl.WizardContext.SyncOptions;
+            DatabaseSync dbSync = DatabaseSyncFactory.NewDatabaseSync();
+            dbSync.Options = WizardControl.WizardContext.SyncOptions;
             try
             {
-                dbSynchronizer = obj.Compare(WizardControl.WizardContext.SourceDatabase, WizardControl.WizardContext.TargetDatabase);
+                dbSynchronizer = dbSync.Compare(WizardControl.WizardContext.SourceDatabase, WizardControl.WizardContext.TargetDatabase);
             }
             catch (Exception e)
             {
@@ -495,7 +495,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
                 }
             }
 
-            differrentLabel.Text = String.Format("{0}: {1}.", Language.CurrentLanguage.GetString(ShowDiff, "differrentObjects", "Different objects"), countDifferent);
+            differentLabel.Text = String.Format("{0}: {1}.", Language.CurrentLanguage.GetString(ShowDiff, "differrentObjects", "Different objects"), countDifferent);
             identicalLabel.Text = String.Format("{0}: {1}.", Language.CurrentLanguage.GetString(ShowDiff, "identicalObjects", "Identical objects"), countIdentical);
             targetOnlyLabel.Text = String.Format("{0}: {1}.", Language.CurrentLanguage.GetString(ShowDiff, "targetOnlyObjects", "Objects to be removed"), countTarg);
             sourceOnlyLabel.Text = String.Format("{0}: {1}.", Language.CurrentLanguage.GetString(ShowDiff, "sourceOnlyObjects", "New objects"), countSrc);
@@ -628,24 +628,24 @@ namespace GarteTo.DataModel.UI.Windows.Forms
             comparableObjects.Add(group);
 
             int i = 0;
-            foreach (Synchronizer current in dbSynchronizer.Synchronizers)
+            foreach (Synchronizer synchronizer in dbSynchronizer.Synchronizers)
             {
                 // NewObject is used when present; a target-only object has only OldObject.
-                DatabaseObject current2 = (DatabaseObject)(current.NewObject  ?? current.OldObject);
+                DatabaseObject databaseObject = (DatabaseObject)(synchronizer.NewObject  ?? synchronizer.OldObject);
                 // An object matching more than one listed type is added once for each match.
                 foreach (Type type in group.GroupTypes)
                 {
-                    if (!TypeUtils.IsDerived(current2.GetType(), type))
+                    if (!TypeUtils.IsDerived(databaseObject.GetType(), type))
                         continue;
 
                     ComparableObject item = new ComparableObject();
-                    item.ObjectName = current2.Name;
-                    if (current2 is ISchemaObject)
+                    item.ObjectName = databaseObject.Name;
+                    if (databaseObject is ISchemaObject)
                     {
-                        item.SchemaName = (current2 as ISchemaObject).Schema.Name;
+                        item.SchemaName = (databaseObject as ISchemaObject).Schema.Name;
                     }
 
-                    item.ObjectStatus = GetObjectStatus(current.State, current.Action);
+                    item.ObjectStatus = GetObjectStatus(synchronizer.State, synchronizer.Action);
                     item.MyBosses.Add(comparableObjects[0]);
                     item.MyBosses.Add(group);
                     // Any change marks both the group and the database row as Different so their
@@ -659,7 +659,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
                     }
                     item.Checked = true;
                     item.IsGroup = false;
-                    item.Synchronizer = current;
+                    item.Synchronizer = synchronizer;
                     comparableObjects.Add(item);
                     ++i;
                 }
@@ -721,8 +721,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
             filterItem.Click += new EventHandler(this.expandGroupMenuItem_Click);
             gridContextMenu.Items.Add(filterItem);
 
-            ToolStripSeparator s = new ToolStripSeparator();
-            gridContextMenu.Items.Add(s);
+            gridContextMenu.Items.Add(new ToolStripSeparator());
 
             ToolStripMenuItem filterMenu = new ToolStripMenuItem(Language.CurrentLanguage.GetString(ShowDiff, "filter", "Filter"));
             filterMenu.Name = "filter";
@@ -764,12 +763,12 @@ namespace GarteTo.DataModel.UI.Windows.Forms
             filterItem.Name = "targetOnlyObjects";
             filterMenu.DropDownItems.Add(filterItem);
             // This button gets Text instead of ToolTipText, unlike the other three.
-            this.deletteToolStripButton.Text = filterItem.Text;
+            this.deleteToolStripButton.Text = filterItem.Text;
 
             this.identicalToolStripButton.Click += new System.EventHandler(this.identicalFilterMenuItem_Click);
             this.differentToolStripButton.Click += new System.EventHandler(this.differentFilterMenuItem_Click);
             this.newToolStripButton.Click += new System.EventHandler(this.sourceOnlyFilterMenuItem_Click);
-            this.deletteToolStripButton.Click += new System.EventHandler(this.targetOnlyFilterMenuItem_Click);
+            this.deleteToolStripButton.Click += new System.EventHandler(this.targetOnlyFilterMenuItem_Click);
         }
 
         /// <summary>
@@ -788,12 +787,12 @@ namespace GarteTo.DataModel.UI.Windows.Forms
         /// </summary>
         private void ExpandGroup(ComparableObject item)
         {
-            int current = this.objectsBinding.IndexOf(item);
+            int rowIndex = this.objectsBinding.IndexOf(item);
             // Moving the current cell first keeps the grid from holding a current cell in a row
             // that is about to be hidden.
-            this.objectsDataGridView.CurrentCell = this.objectsDataGridView.Rows[current].Cells[0];
+            this.objectsDataGridView.CurrentCell = this.objectsDataGridView.Rows[rowIndex].Cells[0];
             item.IsExpanded = !item.IsExpanded;
-            this.objectsDataGridView.InvalidateCell(-1, current);
+            this.objectsDataGridView.InvalidateCell(-1, rowIndex);
 
             // Only the database row has no bosses, so only it changes the collapse-all menu text.
             if (item.MyBosses.Count == 0)
@@ -804,17 +803,17 @@ namespace GarteTo.DataModel.UI.Windows.Forms
             {
                 if (obj.IsMyBoss(item))
                 {
-                    current = this.objectsBinding.IndexOf(obj);
+                    rowIndex = this.objectsBinding.IndexOf(obj);
 
                     obj.IsExpanded = item.IsExpanded;
 
                     if (obj.IsGroup)
                     {
-                        this.objectsDataGridView.InvalidateCell(-1, current);
+                        this.objectsDataGridView.InvalidateCell(-1, rowIndex);
                         continue;
                     }
 
-                    this.objectsDataGridView.Rows[current].Visible = obj.IsExpanded && obj.FilterPassed;
+                    this.objectsDataGridView.Rows[rowIndex].Visible = obj.IsExpanded && obj.FilterPassed;
                 }
             }
             this.objectsDataGridView.ResumeLayout();
@@ -836,57 +835,57 @@ namespace GarteTo.DataModel.UI.Windows.Forms
             // row, which the grid does not allow.
             this.objectsDataGridView.CurrentCell = this.objectsDataGridView.Rows[0].Cells[0];
             this.objectsDataGridView.SuspendLayout();
-            bool flag = true;
+            bool groupExpanded = true;
             ComparableObject previous = null;
-            ComparableObject current = null;
+            ComparableObject group = null;
 
-            // Groups come before their members, so flag holds the expanded state of the last group
-            // seen.
+            // Groups come before their members, so groupExpanded holds the expanded state of the
+            // last group seen.
             for (int i = 1; i < this.objectsDataGridView.Rows.Count; i++)
             {
-                ComparableObject current2 = (ComparableObject)this.objectsBinding[i];
-                if (!current2.IsGroup)
+                ComparableObject obj = (ComparableObject)this.objectsBinding[i];
+                if (!obj.IsGroup)
                 {
-                    switch (current2.ObjectStatus)
+                    switch (obj.ObjectStatus)
                     {
                         case ObjectStatus.Different:
-                            current2.FilterPassed = filterSettings.Different;
+                            obj.FilterPassed = filterSettings.Different;
                             break;
                         case ObjectStatus.Identical:
-                            current2.FilterPassed = filterSettings.Identical;
+                            obj.FilterPassed = filterSettings.Identical;
                             break;
                         case ObjectStatus.SourceOnly:
-                            current2.FilterPassed = filterSettings.SourceOnly;
+                            obj.FilterPassed = filterSettings.SourceOnly;
                             break;
                         case ObjectStatus.TargetOnly:
-                            current2.FilterPassed = filterSettings.TargetOnly;
+                            obj.FilterPassed = filterSettings.TargetOnly;
                             break;
                     }
-                    this.objectsDataGridView.Rows[i].Visible = (current2.FilterPassed && flag);
+                    this.objectsDataGridView.Rows[i].Visible = (obj.FilterPassed && groupExpanded);
                 }
                 else
                 {
-                    current = current2;
-                    flag = current2.IsExpanded;
-                    current2.Enabled = true;
+                    group = obj;
+                    groupExpanded = obj.IsExpanded;
+                    obj.Enabled = true;
                     // A group directly followed by another visible group has no visible members,
                     // so it is disabled and gets no expand icon.
                     if (previous != null && previous.IsGroup)
                         previous.Enabled = false;
                 }
-                if (current2.FilterPassed)
-                    previous = current2;
+                if (obj.FilterPassed)
+                    previous = obj;
             }
             // The last group is disabled when none of its members passed the filter.
-            if (current != null)
-                current.Enabled = current != previous;
+            if (group != null)
+                group.Enabled = group != previous;
             this.objectsDataGridView.ResumeLayout();
             this.objectsDataGridView.Refresh();
             // Syncs buttons and menu items so both show the same filter whichever one was clicked.
             this.identicalToolStripButton.Checked = this.filterSettings.Identical;
             this.differentToolStripButton.Checked = this.filterSettings.Different;
             this.newToolStripButton.Checked = this.filterSettings.SourceOnly;
-            this.deletteToolStripButton.Checked = this.filterSettings.TargetOnly;
+            this.deleteToolStripButton.Checked = this.filterSettings.TargetOnly;
             ToolStripItemCollection items = (this.gridContextMenu.Items["filter"] as ToolStripMenuItem).DropDownItems;
             (items["identicalObjects"] as ToolStripMenuItem).Checked = this.filterSettings.Identical;
             (items["differrentObjects"] as ToolStripMenuItem).Checked = this.filterSettings.Different;
