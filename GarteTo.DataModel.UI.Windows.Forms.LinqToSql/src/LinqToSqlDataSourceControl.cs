@@ -35,12 +35,12 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 
     private void deleteButton_Click(object sender, EventArgs e)
     {
-      // Passing true loads nothing and drops lnq before the entry is removed.
+      // Passing true loads nothing and drops linqAssembly before the entry is removed.
       this.PopulateListBoxByTypes(this.typesListBox, true);
       this.RemoveElement();
     }
 
-		private AddressLinqAssembly lnq;
+		private AddressLinqAssembly linqAssembly;
 
 		/// <summary>
 		/// The list starts on its "(New...)" entry.
@@ -110,11 +110,11 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 
 		// The placeholder line, or no line, leaves no context picked.
 		this.selectedDataContext = null;
-		if (lnq == null || typesListBox.SelectedIndex < 0)
+		if (linqAssembly == null || typesListBox.SelectedIndex < 0)
 			return;
 		  // List items were added in ListContexts order, so the index maps straight across. The
-		  // lnq null check keeps the placeholder line from being used as an index.
-		  this.selectedDataContext = lnq.ListContexts[typesListBox.SelectedIndex];
+		  // linqAssembly null check keeps the placeholder line from being used as an index.
+		  this.selectedDataContext = linqAssembly.ListContexts[typesListBox.SelectedIndex];
 		}
 
     private void typesListBox_EnabledChanged(object sender, EventArgs e)
@@ -155,19 +155,17 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 		if (!asDefault)
 		  {
 		  selectedAssembly = bindingSource.Current;
-		  lnq = new AddressLinqAssembly((AddressAssembly)bindingSource.Current);
-		  foreach (var x in lnq.ListContexts)
-			  listBox.Items.Add(x.Text);
+		  linqAssembly = new AddressLinqAssembly((AddressAssembly)bindingSource.Current);
+		  foreach (var context in linqAssembly.ListContexts)
+			  listBox.Items.Add(context.Text);
 		  }
 
-        // With no contexts found, lnq is cleared and a placeholder line is shown, so selecting it
-        // never sets a context.
+        // With no contexts found, linqAssembly is cleared and a placeholder line is shown, so
+        // selecting it never sets a context.
         if (listBox.Items.Count == 0)
         {
-			lnq = null;
-            string text = Language.CurrentLanguage.GetString("DataModel.UI.Windows.Forms.LinqToSqlDataSourceControl", "notFoundDataContextTypes", "DataContext types are not found.");
-
-          listBox.Items.Add(text);
+			linqAssembly = null;
+          listBox.Items.Add(Language.CurrentLanguage.GetString("DataModel.UI.Windows.Forms.LinqToSqlDataSourceControl", "notFoundDataContextTypes", "DataContext types are not found."));
         }
 
         // The list always holds at least one item here, so index 0 is valid.

@@ -232,15 +232,15 @@ namespace GarteTo.DataModel.UI.Windows.Forms
             reverseProgress.Progress(Language.CurrentLanguage.GetString(LocalizationKey, "loadFromServer",
                 "Database is loaded from server"), 0); 
 
-            DatabaseSync ds = DatabaseSyncFactory.NewDatabaseSync();
+            DatabaseSync dbSync = DatabaseSyncFactory.NewDatabaseSync();
             // Forwards the sync engine's progress action and percent to the wizard's progress
             // reporter.
-            ds.Progress +=
+            dbSync.Progress +=
                 delegate(object sender, ProgressEventArgs e)
                 {
                     reverseProgress.Progress(e.Action, e.Percent);
                 };
-            Database newDatabase = ds.ReverseDatabase(connectToDbControl.ConnectionString.FullConnectionString);
+            Database newDatabase = dbSync.ReverseDatabase(connectToDbControl.ConnectionString.FullConnectionString);
 
             reverseProgress.End();
             return newDatabase;
@@ -313,9 +313,9 @@ namespace GarteTo.DataModel.UI.Windows.Forms
             // Only the child controls follow the checked state. The content control itself stays
             // visible and enabled, so the layout does not shift when the choice changes.
             control.Visible = radioButton.Visible;
-            foreach (Control virtualConnectControl in control.Controls)
+            foreach (Control childControl in control.Controls)
             {
-                virtualConnectControl.Enabled = radioButton.Checked;
+                childControl.Enabled = radioButton.Checked;
             }
         }
         #endregion

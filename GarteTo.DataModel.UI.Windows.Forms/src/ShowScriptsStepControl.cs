@@ -82,12 +82,12 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 		{
 			// Only objects listed in the wizard context are synchronized; any object whose full
 			// name is not in that list is skipped, so an empty list skips everything.
-			List<SynchronizableObject> notSynchronized = WizardControl.WizardContext.SynchronizableObjects;
+			List<SynchronizableObject> synchronizableObjects = WizardControl.WizardContext.SynchronizableObjects;
 
 			// Default to skipping, and switch back only when a name match is found below.
 			e.NeedSynchronizing = false;
 
-			foreach (SynchronizableObject synObj in notSynchronized)
+			foreach (SynchronizableObject synObj in synchronizableObjects)
 			{
 				// Either side may be null: a new object has no old version and a dropped object
 				// has no new one, so the first non-null one supplies the name.
@@ -135,13 +135,13 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 			dbSync.Options = WizardControl.WizardContext.SyncOptions;
 			dbSync.SkipSynchronizing += new EventHandler<SkipSynchronizingEventArgs>(this.dbSync_SkipSynchronizing);
 
-			GarteTo.DataModel.MsSql.Synchronizers.DatabaseSynchronizer dbSync2 = dbSync.Compare(
+			GarteTo.DataModel.MsSql.Synchronizers.DatabaseSynchronizer dbSynchronizer = dbSync.Compare(
 				WizardControl.WizardContext.SourceDatabase,
 				WizardControl.WizardContext.TargetDatabase);
 
 			StringBuilder sb = new StringBuilder();
 
-			foreach (Script script in dbSync2.Scripts)
+			foreach (Script script in dbSynchronizer.Scripts)
 			{
 				sb.AppendLine(script.GetText());
 			}
