@@ -104,11 +104,11 @@ namespace GarteTo.DataModel.UI.Windows.Forms
 
         #region static methods
 
-        private static string GetPathInitialDirectory(TypeFile tp, BindingSource bs)
+        private static string GetPathInitialDirectory(TypeFile typeFile, BindingSource bs)
         {
             string path = string.Empty;
             if (bs.Current != null && !((AddressDatabase)bs.Current).IsDummy)
-                switch (tp)
+                switch (typeFile)
                 {
                     case TypeFile.Snapshot: 
                         DataBindedControl.basePathSnapshot = bs.Current.ToString(); 
@@ -118,7 +118,7 @@ namespace GarteTo.DataModel.UI.Windows.Forms
                         break;
                 }
 
-            switch (tp)
+            switch (typeFile)
             {
                 case TypeFile.Snapshot:
                     path = DataBindedControl.basePathSnapshot;
